@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using zoFramework;
 public class AlertHandlerPlugin : MonoBehaviour {
 
 	public static AndroidJavaClass jc = null;

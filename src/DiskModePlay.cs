@@ -231,11 +231,10 @@ public class DiskModePlay : MonoBehaviour {
                 }
 
             }
-            // The fourth layer reads the mLL4 tables whichever set mIsFirst selects.
             if(mLayerCounter==3) {
                 if (mIsFirst) {
-                    mTempX = mLL4X;
-                    mTempY = mLL4Y;
+                    mTempX = mL4X;
+                    mTempY = mL4Y;
                 }
                 else {
                     mTempX = mLL4X;
@@ -651,10 +650,10 @@ public class DiskModePlay : MonoBehaviour {
             }
             if (!mIsLoaded) {
                 if (mIsCompleted) {
-                    // The round-complete bonus of 5 coins is given only while sound is enabled.
+                    // The round-complete bonus of 5 coins; its sound plays only while sound is enabled.
+                    GameModel.mCoinCounter += 5;
+                    PlayerPrefs.SetInt(GameModel.mGameModeId + "Coin", GameModel.mCoinCounter);
                     if (GameModel._isSoundEnabled) {
-                        GameModel.mCoinCounter += 5;
-                        PlayerPrefs.SetInt(GameModel.mGameModeId + "Coin", GameModel.mCoinCounter);
                         this.GetComponent<AudioSource>().clip = mClip[3];
                         this.GetComponent<AudioSource>().loop = false;
                         this.GetComponent<AudioSource>().Play();
@@ -743,10 +742,9 @@ public class DiskModePlay : MonoBehaviour {
                 }
             } else {
                 GUI.DrawTexture(mRectBar, mTextureInfinityBar);
-                // In mode 3 a score of zero or less is shown with a leading minus sign, because
-                // the padded text is always built from the absolute value. Zero shows as
-                // "-00000000".
-                if (GameModel.mScore > 0) {
+                // In mode 3 a negative score is shown with a leading minus sign, because the
+                // padded text is always built from the absolute value.
+                if (GameModel.mScore >= 0) {
                     GUI.Label(new Rect(ScaleX(290), ScaleY(15), ScaleX(200), ScaleY(60)), "<color=White>" + GetTextFromInt2(GameModel.mScore) + "</color>", FontScore);
                 } else {
                     GUI.Label(new Rect(ScaleX(290), ScaleY(15), ScaleX(200), ScaleY(60)), "<color=White>-" + GetTextFromInt2(GameModel.mScore) + "</color>", FontScore);

@@ -163,7 +163,7 @@ public class Elnonor_Authentication : MonoBehaviour {
 
                 if (Input.GetKeyDown(KeyCode.Escape))
                 {
-                    Application.LoadLevel("MainMenu");
+                    Application.LoadLevel("Menu");
                 }
             }
         }

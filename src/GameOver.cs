@@ -45,7 +45,7 @@ public class GameOver : MonoBehaviour
 		 FontScore = new GUIStyle();
 		// Font size scales with width from 22 at the 480-wide design, e.g. 720 wide gives 33.
 		FontScore.fontSize = (22 * Screen.width) / 480;
-		 // Best score and coins are stored per mode under "<modeId>Score" and "<modeId>Coin".
+		 // The best score is stored per mode under "<modeId>Score".
 		 _LocalTopScore = PlayerPrefs.GetInt(GameModel.mGameModeId + "Score", 0);
 	   
 		if (GameModel.mGameModeId == 2)
@@ -87,7 +87,7 @@ public class GameOver : MonoBehaviour
 
 		mRectScore = new Rect(((Screen.width - ScaleX(mTextureScore.width))) / 2, (Screen.height * 59) / 100, (ScaleX(mTextureScore.width)), ScaleY((mTextureScore.height)));
 
-		mCoinCounter = PlayerPrefs.GetInt(GameModel.mGameModeId + "Coin", 0);		
+		mCoinCounter = GameModel.mCoinCounter;
 
 		InitializeAddHandler._GoogleBannerTopAd.ShowGoogleBannerAdd();
 		_AddFrame = GetComponent<AddFullFrame>();
@@ -101,9 +101,6 @@ public class GameOver : MonoBehaviour
 
 	private void Update()
 	{
-		// Input is handled here and again below when no full-frame ad is showing, so buttons are
-		// polled twice in such frames.
-		HandleInput();
 		// The flag is requested once, only after the leaderboard text has been parsed. _isFlagGet
 		// keeps later frames from starting another request.
 		if (_isAllScoreGot && !_isFlagGet)
@@ -401,8 +398,6 @@ public class GameOver : MonoBehaviour
 		if (www.error == null)
 		{
 			string _URL = www.text;
-			// Clears the guard once the flag link has arrived.
-			_isFlagGet = false;
 			GetFlagTextureFromServer(_URL);
 		}
 		else

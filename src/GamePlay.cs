@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using zne.GifPlayer;
 
 public class GamePlay : MonoBehaviour
 {
@@ -906,6 +905,7 @@ public class GamePlay : MonoBehaviour
 
 	private void SetTopMostPencilGameObect()
 	{
+		_mTopLayerGameObj = GetTopGameObect(mTopWireIndex);
 	}
 	
 	private GameObject _mTopLayerGameObj;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using zoFramework;
 
 /// <summary>
 /// It contains main menu Playable Scene. 

@@ -56,10 +56,10 @@ public class SubmitScore : MonoBehaviour
 
 	void Start ()
 	{
-		_TextureFlag = (Texture2D)_TextureFlagThumb;
 		_ScreenWidth = Screen.width;
 		_ScreenHeight = Screen.height;
 		LoadTexture ();
+		_TextureFlag = (Texture2D)_TextureFlagThumb;
 		FontScore = new GUIStyle ();
 		FontScore.fontSize = 25 * _ScreenWidth / 480;
 

@@ -1,0 +1,1 @@
+com.example.promo1#com.example.promo2_market://details?id=com.example.promo2#com.example.promo3

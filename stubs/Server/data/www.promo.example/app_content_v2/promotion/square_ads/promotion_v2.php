@@ -1,0 +1,1 @@
+com.example.promo1#market://details?id=com.example.promo1#com.example.promo3#market://details?id=com.example.promo3

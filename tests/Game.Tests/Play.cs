@@ -1,0 +1,83 @@
+// Test helper: starts the server stand-in on a free loopback port, points the game at it and drives
+// the scenes the Player builds, as a player would.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Microsoft.AspNetCore.Builder;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class Play
+{
+	public static readonly WebApplication Server;
+	static readonly List<(FieldInfo, object)> Statics = new List<(FieldInfo, object)>();
+
+	static Play()
+	{
+		Server = StandInServer.Start("http://127.0.0.1:0");
+		Environment.SetEnvironmentVariable("http_proxy", Server.Urls.First());
+		Environment.SetEnvironmentVariable("GAME_PREFS", Path.Combine(Path.GetTempPath(), "game-tests-prefs.txt"));
+		Scenes.RegisterAll();
+		// The game keeps its state in statics: each test starts from their first values.
+		foreach (Type type in typeof(GameModel).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+				if (!field.IsInitOnly && !field.IsLiteral)
+					Statics.Add((field, field.GetValue(null)));
+	}
+
+	/// <summary>A fresh start of the game at the given scene, with the given prefs kept from earlier starts.</summary>
+	public static void Start(string scene, params (string key, int value)[] prefs)
+	{
+		EngineHost.Reset();
+		foreach ((FieldInfo field, object value) in Statics)
+			field.SetValue(null, value);
+		InitializeAddHandler._WrapperAddTargetUrl.Clear();
+		InitializeAddHandler._WrapperAddImageUrl.Clear();
+		foreach ((string key, int value) in prefs)
+			PlayerPrefs.SetInt(key, value);
+		EngineHost.Seed(1);
+		EngineHost.LoadScene(scene);
+		Frames(1);
+	}
+
+	public static void Frames(int count)
+	{
+		for (int i = 0; i < count; i++)
+		{
+			EngineHost.WaitForDownloads();
+			EngineHost.RunFrame();
+		}
+	}
+
+	public static void Tap(float x, float y)
+	{
+		EngineHost.WaitForDownloads();
+		Program.Tap(x, y);
+	}
+
+	public static void Tap(Rect r) => Tap(r.center.x, r.center.y);
+
+	public static void Back()
+	{
+		EngineHost.WaitForDownloads();
+		EngineHost.RunFrame(null, true);
+	}
+
+	/// <summary>The rectangle of the topmost drawn texture or text of that name.</summary>
+	public static Rect Find(string what)
+	{
+		GuiCall call = EngineHost.GuiCalls.LastOrDefault(c => c.Texture == what || c.Text == what);
+		Assert.True(call != null, what + " is not on the screen: " + string.Join(", ", EngineHost.GuiCalls.Select(c => c.Texture ?? c.Text)));
+		return call.Rect;
+	}
+
+	public static bool Shows(string what) => EngineHost.GuiCalls.Any(c => c.Texture == what || (c.Text != null && c.Text.Contains(what)));
+
+	public static string Labels() => string.Join(" | ", EngineHost.GuiCalls.Where(c => c.Kind == "label").Select(c => c.Text));
+
+	public static bool Printed(string line) => EngineHost.Printed.Any(p => p.Contains(line));
+}
