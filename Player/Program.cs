@@ -55,6 +55,7 @@ public static class Program
 				}
 				break;
 			case "screen":
+				EngineHost.RunFrame ();
 				PrintScreen ();
 				break;
 			case "quit":

@@ -223,8 +223,9 @@ public class ELNONOR_PromotionHandler : MonoBehaviour
 		mPackageList.Clear();
 		for (int i = 0; i < mTempPackage.Length; i++) 
 		{
-			if (!ElnonorUtilityAndroid.IsPackageInstalled(mTempPackage[i]) 
-					&& !PlayerPrefs.GetString(PACKAGE_SAVED_INFO, string.Empty).Contains(mTempPackage[i]))
+			string package = mTempPackage[i].Split('_')[0].Trim();
+			if (!ElnonorUtilityAndroid.IsPackageInstalled(package) 
+					&& !PlayerPrefs.GetString(PACKAGE_SAVED_INFO, string.Empty).Contains(package))
 			{
 				mPackageList.Add(mTempPackage[i]);
 			    count++;

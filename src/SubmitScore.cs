@@ -228,7 +228,7 @@ public class SubmitScore : MonoBehaviour
 			} else if (Rank == 0) {
 				_alertText = "Try again";
 				if (mCountry == "other" || mCountry == "Not Found" || mCountry == "OTHER" || mCountry =="Other") {
-					_AlertMessege = (maxString12 (RemoveSpaceAndOtherSymbol (FirstCharToUpper (mPlayerName)))) + " has highest score " + mScore + ".\nNow its your turn :)";
+					_AlertMessege = (maxString12 (RemoveSpaceAndOtherSymbol (FirstCharToUpper (mName)))) + " has highest score " + mScore + ".\nNow its your turn :)";
 
 				} else {
 					_AlertMessege = "Hello! \n\n" + (maxString12 (RemoveSpaceAndOtherSymbol (FirstCharToUpper (mPlayerName)))) + " ,\n" + RemoveSpaceAndOtherSymbol (FirstCharToUpper (mName)) + " from " + RemoveSpaceAndOtherSymbol (mCountry) + "\nhas highest score " + mScore + ".\nNow its your turn :)";

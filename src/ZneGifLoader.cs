@@ -393,7 +393,7 @@ public class ZneGifLoader : MonoBehaviour
 				}
 		
 				_mIsTextureLoaded = true;
-				if (mSelectedIndex == 0) {
+				if (mSelectedIndex <= 0) {
 						mSelectedIndex = mAdsDetailsArray.Count - 1;
 				} else {
 						mSelectedIndex = mSelectedIndex - 1;

@@ -100,12 +100,19 @@ namespace UnityEngine
 
 		public static bool Button(Rect position, string text) => Button(position, text, null);
 
-		/// <summary>True in the frame a touch ends inside the button (and inside the open scroll view).</summary>
+		static string pressed; // the button a touch began on (the engine's hot control)
+
+		/// <summary>True in the frame a touch ends inside the button (and inside the open scroll view), if it began there too.</summary>
 		public static bool Button(Rect position, string text, GUIStyle style)
 		{
 			GuiCall call = Record("button", position, text, null);
-			Vector2? p = TouchPoint(TouchPhase.Ended);
-			return p != null && call.Rect.Contains(p.Value) && (scrolls.Count == 0 || scrolls.Peek().clip.Contains(p.Value));
+			bool Inside(Vector2? p) => p != null && call.Rect.Contains(p.Value) && (scrolls.Count == 0 || scrolls.Peek().clip.Contains(p.Value));
+			Vector2? down = TouchPoint(TouchPhase.Began), up = TouchPoint(TouchPhase.Ended);
+			if (Inside(down)) pressed = text;
+			else if (down != null && pressed == text) pressed = null;
+			if (up == null || pressed != text) return false;
+			pressed = null;
+			return Inside(up);
 		}
 
 		/// <summary>The scroll position kept inside the content. Like the engine's, touches do not scroll it: the game does that itself.</summary>

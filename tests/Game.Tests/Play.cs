@@ -4,6 +4,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using Microsoft.AspNetCore.Builder;
 using UnityEngine;
@@ -80,4 +82,36 @@ public static class Play
 	public static string Labels() => string.Join(" | ", EngineHost.GuiCalls.Where(c => c.Kind == "label").Select(c => c.Text));
 
 	public static bool Printed(string line) => EngineHost.Printed.Any(p => p.Contains(line));
+
+	// The game's addresses go through proxy (a server of the test's own, or a closed port); the shared one is restored after.
+	public static void Through(string proxy, Action play)
+	{
+		Environment.SetEnvironmentVariable("http_proxy", proxy);
+		try { play(); }
+		finally { Environment.SetEnvironmentVariable("http_proxy", Play.Server.Urls.First()); }
+	}
+
+	// A server stand-in of the test's own: its leaderboard holds only what the test submits.
+	public static void OwnServer(Action play)
+	{
+		WebApplication own = StandInServer.Start("http://127.0.0.1:0");
+		try { Through(own.Urls.First(), play); }
+		finally { own.StopAsync().Wait(); }
+	}
+
+	// Another player's score in the current mode reaches the server.
+	public static void Score(string name, string country, int score)
+	{
+		new WWW(ScoreScene.GetScoreLink() + "&Name=" + name + "&Country=" + country + "&Score=" + score);
+		EngineHost.WaitForDownloads();
+	}
+
+	public static string ClosedPort()
+	{
+		var listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+		listener.Stop();
+		return "http://127.0.0.1:" + port;
+	}
 }
