@@ -140,8 +140,9 @@ public static class Scenes
 				GameObject pencil = Make ("obj" + i, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(ChangeBg1));
 				pencil.transform.parent = heap.transform;
 				pencil.transform.position = new Vector3 ((float)(random.NextDouble () * 4.2 - 2.1), (float)(random.NextDouble () * 5.4 - 2.8), 0);
+				pencil.transform.localScale = new Vector3 (0.2f, 1, 1);
 				pencil.GetComponent<SpriteRenderer> ().sortingOrder = i;
-				pencil.GetComponent<BoxCollider2D> ().size = new Vector2 (0.24f, 1.6f);
+				pencil.GetComponent<BoxCollider2D> ().size = new Vector2 (1.2f, 1.6f);
 			}
 		}
 	}

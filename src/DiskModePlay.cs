@@ -573,10 +573,10 @@ public class DiskModePlay : MonoBehaviour {
             }
             for (int _counter = 0; _counter < mDiskList.Count; _counter++) {
                 mDiskList[_counter].update();
-                // Disks are removed once they fall below the screen (Disk.update stops them one
-                // disk width below it). That shrinking count moves the current layer down.
-                // Removing one also ends the falling state that blocks taps.
-                if (mDiskList[_counter].mRect.y > Screen.height) {
+                // Disks are removed once they fall 100 pixels below the screen. That shrinking
+                // count moves the current layer down. Removing one also ends the falling state
+                // that blocks taps.
+                if (mDiskList[_counter].mRect.y > Screen.height + 100) {
                     mDiskList.RemoveAt(_counter);
                     isPresssedStick = false;
                 }

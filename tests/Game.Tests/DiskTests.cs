@@ -28,7 +28,7 @@ public class DiskTests
 	// Taps each disk of the layers from the top down to the given one, letting each fall away.
 	static void Clear(List<Rect> disks, int from, int to)
 	{
-		for (int i = to - 1; i >= from; i--, Play.Frames(25))
+		for (int i = to - 1; i >= from; i--, Play.Frames(30))
 			Play.Tap(disks[i]);
 	}
 
@@ -44,12 +44,12 @@ public class DiskTests
 		Assert.Contains("L: 04", Play.Labels());
 		Play.Tap(disks[53]);
 		Assert.Contains("00000005", Play.Labels());
-		Play.Frames(25);
+		Play.Frames(30);
 		Assert.Equal(53, Disks().Count);
 		Play.Tap(disks[5]);
 		Assert.True(Play.Shows("red"), "the wrong disk burns");
 		Assert.Contains("02", Play.Labels().Split(" | "));
-		Play.Frames(25);
+		Play.Frames(30);
 		Play.Back();
 		Play.Tap(Play.Find("3"));
 		Play.Tap(Play.Find("1"));
@@ -58,7 +58,7 @@ public class DiskTests
 		Assert.True(Play.Printed("open URL: mailto:support@studio.example?subject=Feedback%20for%20Pick%20A%20Pencil(A)"));
 		Play.Back();
 		Play.Tap(Play.Find("1"));
-		for (int i = 0; i < 2; i++, Play.Frames(25))
+		for (int i = 0; i < 2; i++, Play.Frames(30))
 			Play.Tap(disks[5]);
 		Assert.True(Play.Shows("over"));
 		Play.Frames(150);
@@ -70,7 +70,7 @@ public class DiskTests
 	{
 		DiskGame(3);
 		List<Rect> disks = Disks();
-		for (int i = 0; i < 3; i++, Play.Frames(25))
+		for (int i = 0; i < 3; i++, Play.Frames(30))
 			Play.Tap(disks[5]);
 		Assert.Contains("-00000030", Play.Labels());
 		Assert.Equal("DiskModePlay", EngineHost.SceneName);
@@ -81,7 +81,7 @@ public class DiskTests
 			Clear(disks, layers[layer], layers[layer + 1]);
 			Assert.Contains(coins[layer], Play.Labels());
 		}
-		Assert.Equal(PlayerPrefs.GetInt("3Coin"), 20);
+		Assert.Equal(20, PlayerPrefs.GetInt("3Coin"));
 		Play.Frames(60);
 		Assert.Equal(54, Disks().Count);
 		Assert.Contains("00000240", Play.Labels());
