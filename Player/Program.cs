@@ -120,7 +120,7 @@ public static class Program
 			Console.WriteLine ("  " + (image.GetComponent<Button> () != null ? "button " : "image ") + image.gameObject.name + " " + Place (image.rect));
 		}
 		foreach (GuiCall call in EngineHost.GuiCalls) {
-			string what = call.Kind == "texture" ? call.Texture : "\"" + call.Text.Replace ("\n", "\\n") + "\"";
+			string what = call.Kind == "texture" ? (string.IsNullOrEmpty (call.Texture) ? "(unnamed)" : call.Texture) : "\"" + call.Text.Replace ("\n", "\\n") + "\"";
 			Console.WriteLine ("  " + call.Kind + " " + what + " " + Place (call.Rect));
 		}
 	}
