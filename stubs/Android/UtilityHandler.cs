@@ -44,8 +44,7 @@ namespace com.outsource.alerthandler
 		// The network counts as reachable when the proxy accepts a TCP connection within a second.
 		public bool IsConnected(Activity activity)
 		{
-			string proxy = Environment.GetEnvironmentVariable("http_proxy");
-			if (string.IsNullOrEmpty(proxy)) proxy = "http://127.0.0.1:8080";
+			string proxy = EngineHost.Proxy;
 			if (!proxy.Contains("://")) proxy = "http://" + proxy;
 			try
 			{

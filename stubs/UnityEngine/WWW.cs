@@ -27,9 +27,7 @@ namespace UnityEngine
 		public WWW(string url)
 		{
 			this.url = url;
-			string proxy = Environment.GetEnvironmentVariable("http_proxy");
-			if (string.IsNullOrEmpty(proxy)) proxy = "http://127.0.0.1:8080";
-			HttpClient client = clients.GetOrAdd(proxy, p => new HttpClient(new HttpClientHandler { Proxy = new WebProxy(p), UseProxy = true })
+			HttpClient client = clients.GetOrAdd(EngineHost.Proxy, p => new HttpClient(new HttpClientHandler { Proxy = new WebProxy(p), UseProxy = true })
 			{
 				Timeout = TimeSpan.FromSeconds(10)
 			});

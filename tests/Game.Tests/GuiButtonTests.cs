@@ -3,6 +3,15 @@ using Xunit;
 
 public class GuiButtonTests
 {
+	// A touch that begins at one point and ends at another (y from the top), the button polled each frame.
+	static void Touch(GuiButton button, float beganY, float endedY)
+	{
+		EngineHost.RunFrame(new[] { new Touch { position = new Vector2(100, 800 - beganY), phase = TouchPhase.Began } });
+		button.HandleInput();
+		EngineHost.RunFrame(new[] { new Touch { position = new Vector2(100, 800 - endedY), phase = TouchPhase.Ended } });
+		button.HandleInput();
+	}
+
 	[Fact]
 	public void ATapInsideFiresTheButtonAndATouchEndingOutsideDoesNot()
 	{
@@ -10,18 +19,9 @@ public class GuiButtonTests
 		GuiButton button = new GuiButton("mainMenu/1", 0, 320, 1);
 		int fired = 0;
 		button.ButtonPressedEvent += id => fired = id;
-		Touch began = new Touch { position = new Vector2(100, 800 - 350), phase = TouchPhase.Began };
-		Touch endedOutside = new Touch { position = new Vector2(100, 800 - 500), phase = TouchPhase.Ended };
-		EngineHost.RunFrame(new[] { began });
-		button.HandleInput();
-		EngineHost.RunFrame(new[] { endedOutside });
-		button.HandleInput();
+		Touch(button, 350, 500);
 		Assert.Equal(0, fired);
-		Touch ended = new Touch { position = new Vector2(100, 800 - 350), phase = TouchPhase.Ended };
-		EngineHost.RunFrame(new[] { began });
-		button.HandleInput();
-		EngineHost.RunFrame(new[] { ended });
-		button.HandleInput();
+		Touch(button, 350, 350);
 		Assert.Equal(1, fired);
 	}
 }

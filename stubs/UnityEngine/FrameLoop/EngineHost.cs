@@ -51,6 +51,16 @@ namespace UnityEngine
 		public static TouchScreenKeyboard Keyboard { get; internal set; }
 		public static string ResourcesPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
 
+		/// <summary>The HTTP proxy every fetch goes through: the http_proxy setting, else the server stand-in's default address.</summary>
+		public static string Proxy
+		{
+			get
+			{
+				string proxy = Environment.GetEnvironmentVariable("http_proxy");
+				return string.IsNullOrEmpty(proxy) ? "http://127.0.0.1:8080" : proxy;
+			}
+		}
+
 		public static void RegisterScene(string name, Action build) => scenes[name] = build;
 
 		/// <summary>Destroys every object not kept by DontDestroyOnLoad, then builds the scene.</summary>
