@@ -32,6 +32,7 @@ public class GameOverTests
 	{
 		Play.OwnServer(() =>
 		{
+			Play.Start("GameOption", ("ToggaleSelection", 1));
 			Play.Score("Asha_Rao", "India", 40);
 			Play.Score("Bo", "Other", 20);
 			LoseARound();

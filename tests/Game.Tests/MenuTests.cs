@@ -118,9 +118,9 @@ public class MenuTests
 	{
 		Play.OwnServer(() =>
 		{
+			Play.Start("Menu");
 			Play.Score("Ann_Lee", "India", 120);
 			Play.Score("Bob", "United_States", 340);
-			Play.Start("Menu");
 			Play.Tap(Play.Find("buttonno"));
 			Play.Tap(Play.Find("5"));
 			Play.Frames(2);
