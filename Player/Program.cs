@@ -41,9 +41,7 @@ public static class Program
 				if (EngineHost.Keyboard == null) {
 					Console.WriteLine ("no keyboard is open");
 				} else {
-					EngineHost.Keyboard.text = rest;
-					EngineHost.Keyboard.done = true;
-					EngineHost.RunFrame ();
+					Type (rest);
 				}
 				break;
 			case "wait":
@@ -94,6 +92,14 @@ public static class Program
 	{
 		EngineHost.RunFrame (new[] { MakeTouch (x, y, TouchPhase.Began) });
 		EngineHost.RunFrame (new[] { MakeTouch (x, y, TouchPhase.Ended) });
+	}
+
+	// Types the text into the open on-screen keyboard and closes it.
+	public static void Type (string text)
+	{
+		EngineHost.Keyboard.text = text;
+		EngineHost.Keyboard.done = true;
+		EngineHost.RunFrame ();
 	}
 
 	public static void Drag (float x, float y, float dy)

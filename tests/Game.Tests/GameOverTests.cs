@@ -20,13 +20,6 @@ public class GameOverTests
 		Play.Frames(100);
 	}
 
-	static void Type(string text)
-	{
-		EngineHost.Keyboard.text = text;
-		EngineHost.Keyboard.done = true;
-		Play.Frames(1);
-	}
-
 	[Fact]
 	public void GameOverShowsTheRoundAndTheWorldsTopEntryWithItsFlag()
 	{
@@ -61,7 +54,7 @@ public class GameOverTests
 			Play.Tap(Play.Find("1"));
 			Assert.Contains("India", Play.Labels());
 			Play.Tap(60, 300);
-			Type("Ravi Kumar");
+			Program.Type("Ravi Kumar");
 			Play.Tap(60, 430);
 			Program.Drag(240, 640, -600);
 			Program.Drag(240, 640, -600);
@@ -86,7 +79,7 @@ public class GameOverTests
 		if (name != null)
 		{
 			Play.Tap(60, 300);
-			Type(name);
+			Program.Type(name);
 		}
 		Play.Tap(Play.Find("submit"));
 		Play.Frames(2);

@@ -234,9 +234,7 @@ public class MenuTests
 			Play.Tap(240, 600);
 		Play.Tap(Play.Find("edit"));
 		Assert.NotNull(EngineHost.Keyboard);
-		EngineHost.Keyboard.text = "letmein";
-		EngineHost.Keyboard.done = true;
-		Play.Frames(1);
+		Program.Type("letmein");
 		Assert.True(Play.Shows("letmein"));
 		Play.Tap(Play.Find("submit"));
 		Assert.Contains("Sorry  Password \n\n is not Match", Play.Labels());
