@@ -8,11 +8,7 @@ public class GameOverTests
 	// Level select in mode 1, the first level: five good picks (10 points, 3 coins), then three misses.
 	static void LoseARound()
 	{
-		Play.Start("GameOption", ("ToggaleSelection", 1));
-		Play.Tap(EngineHost.VisibleImages().First(i => i.gameObject.name == "Baby").rect);
-		Play.Frames(60);
-		Play.Tap(240, 400);
-		Play.Frames(20);
+		Play.StartLevel(1);
 		for (int i = 0; i < 5; i++, Play.Frames(3))
 			Play.Tap(EngineHost.VisibleSprites().Last(s => s.ObjectName.StartsWith("obj")).Rect);
 		for (int i = 0; i < 3; i++, Play.Frames(25))

@@ -5,16 +5,6 @@ using Xunit;
 
 public class PencilGameTests
 {
-	// From level select into the first level in that mode, then a tap sends the target popup away.
-	static void StartLevel(int mode, params (string, int)[] prefs)
-	{
-		Play.Start("GameOption", prefs.Append(("ToggaleSelection", mode)).ToArray());
-		Play.Tap(EngineHost.VisibleImages().First(i => i.gameObject.name == "Baby").rect);
-		Play.Frames(60);
-		Play.Tap(240, 400);
-		Play.Frames(20);
-	}
-
 	static SpriteView Top => EngineHost.VisibleSprites().Last(s => s.ObjectName.StartsWith("obj"));
 
 	static void Pick(int count = 1)
@@ -83,7 +73,7 @@ public class PencilGameTests
 	{
 		foreach ((int coins, int pay) in new[] { (600, 3), (601, 2), (1500, 2), (1501, 1) })
 		{
-			StartLevel(1, ("Coin", coins));
+			Play.StartLevel(1, ("Coin", coins));
 			Pick(4);
 			Assert.Equal((8, coins), (GameModel.mScore, PlayerPrefs.GetInt("Coin")));
 			Pick(6);
@@ -94,7 +84,7 @@ public class PencilGameTests
 	[Fact]
 	public void StreaksOfFiveTenAndFifteenGiveBonusesAndALifeOnlyBelowThree()
 	{
-		StartLevel(3);
+		Play.StartLevel(3);
 		foreach ((int picks, int score) in new[] { (4, 8), (1, 15), (5, 35), (5, 60) })
 		{
 			Pick(picks);
@@ -102,7 +92,7 @@ public class PencilGameTests
 		}
 		Assert.True(Drawn("3"), "the fifteen bonus rises");
 
-		StartLevel(1, ("GameState11", 3), ("TargetWire11", 100));
+		Play.StartLevel(1, ("GameState11", 3), ("TargetWire11", 100));
 		Pick(15);
 		Assert.Equal((3, false), (GamePlay.mLifeCounter, Drawn("4")));
 		Miss();
@@ -115,7 +105,7 @@ public class PencilGameTests
 	[Fact]
 	public void MissesCostNothingWhileLearningFourPointsInModeThreeAndTimeRunsOut()
 	{
-		StartLevel(1);
+		Play.StartLevel(1);
 		Miss();
 		Pick(3);
 		Miss();
@@ -124,7 +114,7 @@ public class PencilGameTests
 		Miss();
 		Assert.Equal(2, GamePlay.mLifeCounter);
 
-		StartLevel(3);
+		Play.StartLevel(3);
 		Miss();
 		Assert.Equal(-4, GameModel.mScoreInf);
 		Assert.Contains("-00000004", Play.Labels());
@@ -133,7 +123,7 @@ public class PencilGameTests
 			Miss();
 		Assert.Equal((-8, false), (GameModel.mScoreInf, Drawn("over")));
 
-		StartLevel(2);
+		Play.StartLevel(2);
 		Pick(5);
 		Play.Frames(30 * 30);
 		Assert.True(Drawn("timeover"));
@@ -144,21 +134,21 @@ public class PencilGameTests
 	[Fact]
 	public void TargetsFollowTheModeAndTheStoredRound()
 	{
-		StartLevel(1, ("GameState11", 1));
+		Play.StartLevel(1, ("GameState11", 1));
 		Assert.Contains("Pick 35 Pencils", Play.Labels());
-		StartLevel(2);
+		Play.StartLevel(2);
 		Assert.Contains("Pick 30 Pencils in 30 Seconds", Play.Labels());
-		StartLevel(3);
+		Play.StartLevel(3);
 		Assert.True(Drawn("tpopup") && !Play.Shows("Pick "));
 
-		StartLevel(1, ("GameState11", 2));
+		Play.StartLevel(1, ("GameState11", 2));
 		Assert.Contains("Pick 50 Pencils", Play.Labels());
 		Pick(50);
 		Play.Frames(60);
 		Assert.Equal((55, 3), (PlayerPrefs.GetInt("TargetWire11"), PlayerPrefs.GetInt("GameState11")));
 		Assert.Contains("Pick 55 Pencils", Play.Labels());
 
-		StartLevel(4);
+		Play.StartLevel(4);
 		string colour = GameModel.mColor[GamePlay.mColor][2];
 		Assert.Contains("Pick 9 " + colour + " Pencils in 30 Sec", Play.Labels());
 		while (Loads("GamePlay") == 1)
@@ -197,7 +187,7 @@ public class PencilGameTests
 	[Fact]
 	public void ThePauseMenuResumesRestartsRatesSubmitsAndLeaves()
 	{
-		StartLevel(3);
+		Play.StartLevel(3);
 		Play.Back();
 		Assert.True(Drawn("title"));
 		Assert.Single(EngineHost.GuiCalls, c => c.Texture == "1");

@@ -46,6 +46,16 @@ public static class Play
 		Frames(1);
 	}
 
+	// From level select into the first level in that mode, then a tap sends the target popup away.
+	public static void StartLevel(int mode, params (string, int)[] prefs)
+	{
+		Start("GameOption", prefs.Append(("ToggaleSelection", mode)).ToArray());
+		Tap(EngineHost.VisibleImages().First(i => i.gameObject.name == "Baby").rect);
+		Frames(60);
+		Tap(240, 400);
+		Frames(20);
+	}
+
 	public static void Frames(int count)
 	{
 		for (int i = 0; i < count; i++)
