@@ -81,7 +81,7 @@ namespace UnityEngine
 		}
 
 		// This frame's touch point in GUI coordinates (origin top left), if the touch has that phase.
-		static Vector2? TouchPoint(TouchPhase phase)
+		internal static Vector2? TouchPoint(TouchPhase phase)
 		{
 			if (Input.touchCount == 0 || Input.GetTouch(0).phase != phase) return null;
 			Vector2 p = Input.GetTouch(0).position;

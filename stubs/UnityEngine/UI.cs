@@ -39,10 +39,10 @@ namespace UnityEngine.UI
 		// (last made) active button whose image is enabled and holds the point.
 		internal static void DispatchTap()
 		{
-			if (Input.touchCount == 0 || Input.GetTouch(0).phase != TouchPhase.Ended) return;
-			Vector2 p = new Vector2(Input.GetTouch(0).position.x, Screen.height - Input.GetTouch(0).position.y);
+			Vector2? p = GUI.TouchPoint(TouchPhase.Ended);
+			if (p == null) return;
 			Button top = EngineHost.components.OfType<Button>().LastOrDefault(b => b.enabled && b.gameObject.activeInHierarchy
-				&& b.image != null && b.image.enabled && b.image.rect.Contains(p));
+				&& b.image != null && b.image.enabled && b.image.rect.Contains(p.Value));
 			top?.onClick.Invoke();
 		}
 	}
