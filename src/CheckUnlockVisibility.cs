@@ -23,7 +23,7 @@ public class CheckUnlockVisibility : MonoBehaviour {
 
         try
         {
-			AndroidJavaObject telephonyManager = new AndroidJavaObject("android.telephony.TelephonyManager");
+			AndroidJavaObject telephonyManager = ElnonorUtilityAndroid.GetUnityActivity().Call<AndroidJavaObject>("getSystemService", "phone");
 
 			CountryCode = telephonyManager.Call<string>("getNetworkCountryIso"); 
 

@@ -46,7 +46,7 @@ public class ELNONOR_PromotionHandler : MonoBehaviour
 	void Start() 
 	{  
 		
-		AndroidJavaObject localtelephonyManager = new AndroidJavaObject("android.telephony.TelephonyManager");
+		AndroidJavaObject localtelephonyManager = ElnonorUtilityAndroid.GetUnityActivity().Call<AndroidJavaObject>("getSystemService", "phone");
 		CountryCode = localtelephonyManager.Call<string>("getNetworkCountryIso");
 		
 		mTextureLabel     = Resources.Load("UcloackModule/lable" ) as Texture2D;

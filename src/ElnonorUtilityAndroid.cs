@@ -6,7 +6,7 @@ public class ElnonorUtilityAndroid
 	private static AndroidJavaObject m_unityActivity = null;
 	private static bool    			 mIsProcessing   = false;
 			
-	private static AndroidJavaObject GetUnityActivity()
+	public static AndroidJavaObject GetUnityActivity()
 	{
 		if (m_unityActivity == null)
 		{

@@ -81,7 +81,7 @@ public class ExitPromo : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		AndroidJavaObject _telMgr = new AndroidJavaObject("android.telephony.TelephonyManager");
+		AndroidJavaObject _telMgr = ElnonorUtilityAndroid.GetUnityActivity().Call<AndroidJavaObject>("getSystemService", "phone");
 		CountryCode = _telMgr.Call<string>("getNetworkCountryIso");
 
 		AppName = ElnonorUtilityAndroid.GetGameName();

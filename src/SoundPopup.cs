@@ -89,7 +89,7 @@ public class SoundPopup : MonoBehaviour
 		void Start ()
 		{	
 
-				AndroidJavaObject android = new AndroidJavaObject ("android.telephony.TelephonyManager");
+				AndroidJavaObject android = ElnonorUtilityAndroid.GetUnityActivity ().Call<AndroidJavaObject> ("getSystemService", "phone");
 				CountryCode = android.Call<string> ("getNetworkCountryIso");
 				AppName = ElnonorUtilityAndroid.GetGameName ();		
 				AppName = AppName.Replace (" ", "_");

@@ -94,7 +94,7 @@ public class ZneGifLoader : MonoBehaviour
 		
 				string _CountryCode = string.Empty;
 				try {
-						AndroidJavaObject android = new AndroidJavaObject ("android.telephony.TelephonyManager");
+						AndroidJavaObject android = ElnonorUtilityAndroid.GetUnityActivity ().Call<AndroidJavaObject> ("getSystemService", "phone");
 						_CountryCode = android.Call<string> ("getNetworkCountryIso");		
 				} catch (Exception e) {
 				}

@@ -1,5 +1,5 @@
 // Stand-in for the phone's Java classes the game reaches through the engine's Android bridge:
-// the engine's activity holder, the activity, PackageManager, Intent and TelephonyManager.
+// the engine's activity holder, the activity (and its phone service), PackageManager, Intent and TelephonyManager.
 // Each C# class carries its Java full name; the host sets the package name, label and country.
 using System.Collections.Generic;
 using UnityEngine;
@@ -20,12 +20,19 @@ namespace android.app
 		public string PackageName = "com.example.pickapencil";
 		public string Label = "Pick A Pencil";
 		android.content.pm.PackageManager packageManager;
+		android.telephony.TelephonyManager telephonyManager;
 
 		public string getPackageName() { return PackageName; }
 
 		public android.content.pm.PackageManager getPackageManager()
 		{
 			return packageManager ??= new android.content.pm.PackageManager(this);
+		}
+
+		// The phone's services by name: only "phone" (TELEPHONY_SERVICE) is here.
+		public object getSystemService(string name)
+		{
+			return name == "phone" ? telephonyManager ??= new android.telephony.TelephonyManager() : null;
 		}
 
 		public void startActivity(android.content.Intent intent) { EngineHost.Print("intent: " + intent); }
@@ -126,6 +133,9 @@ namespace android.telephony
 	{
 		// Host setting: the country of the mobile network.
 		public static string NetworkCountryIso = "in";
+
+		// As on the phone, the game can't make one: it asks the activity's getSystemService("phone").
+		internal TelephonyManager() { }
 
 		public string getNetworkCountryIso() { return NetworkCountryIso; }
 	}
