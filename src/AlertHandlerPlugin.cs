@@ -113,10 +113,10 @@ public class AlertHandlerPlugin : MonoBehaviour {
     /// </summary>
 	public void OpenUrl( string aUrl){
 		// The token "mmitand" in the incoming text is turned back into "&" before the URL is used.
-		aUrl = aUrl.Replace ("mmitand","&");mClickUrl = aUrl;
-		// The URL is passed through a field because the runnable takes no arguments. A second call
-		// before the UI thread runs overwrites it.
-		jo.Call("runOnUiThread", new AndroidJavaRunnable(runOnUiThread ));
+		aUrl = aUrl.Replace ("mmitand","&");
+		// The URL is passed through a field because the runnable takes no arguments; each runnable
+		// sets it on the UI thread just before it opens it.
+		jo.Call("runOnUiThread", new AndroidJavaRunnable(() => { mClickUrl = aUrl; runOnUiThread (); }));
 	}
 	
 	void runOnUiThread() { 

@@ -108,12 +108,12 @@ public class ButtonClicked : MonoBehaviour
 			GameModel.mGameModeId = 1;
 		}
 		checkRadioButton ();
-		// Any exception from the banner setup is swallowed. _BannerAddImp then stays null, and
-		// OnGUI dereferences it.
+		// Any exception from the banner setup is swallowed; _BannerAddImp is taken first, as OnGUI
+		// uses it.
 		try {
 
-			InitializeAddHandler._GoogleBannerTopAd.ShowGoogleBannerAdd ();
 			_BannerAddImp = GetComponent<BannerAddImp>();
+			InitializeAddHandler._GoogleBannerTopAd.ShowGoogleBannerAdd ();
 		} catch {
 
 		}

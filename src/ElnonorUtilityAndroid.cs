@@ -99,7 +99,7 @@ public class ElnonorUtilityAndroid
 	{ 		
 		if (!mIsProcessing)
 		{
-			aMonoBehavior.StartCoroutine("ShareAppUrlHandler"); 
+			aMonoBehavior.StartCoroutine(ShareAppUrlHandler()); 
 		}
 	}
 	
@@ -107,7 +107,7 @@ public class ElnonorUtilityAndroid
 	{
 		var subject = "Game for You"; 
 		var body = "Hi! sharing you awesome game " + 
-					GetGameName() + ". https://market://details?id=" + 
+					GetGameName() + ". https://play.google.com/store/apps/details?id=" + 
 					GetPackageName(); 	
 		
 		mIsProcessing = true;

@@ -55,7 +55,7 @@ public class Elnonor_Authentication : MonoBehaviour {
 
         mAlertOkButton = mOkButton = new GuiButton("Authentication/ok", 0, 0, 1);
         mAlertOkButton.X = (Screen.width - mAlertOkButton.Width) / 2;
-        mAlertOkButton.Y = mRectAlert.y + ScaleX(245);
+        mAlertOkButton.Y = mRectAlert.y + ScaleY(245);
         mAlertOkButton.ButtonPressedEvent += Alert_Button_Event;
 
         StartCoroutine(readTextFromServer());

@@ -79,11 +79,17 @@ public class GuiButton {
     }
 
     public GuiButton(Texture2D normal, Texture2D pressed, Rect rect, int buttonId) { 
-    
+        this._ButtonNormal = normal;
+        this._ButtonPressed = pressed;
+        ButtonId = buttonId;
+        _RectButton = rect;
     }
 
     public GuiButton(Texture2D normal, Texture2D pressed, float x, float y, float width, float height, int buttonId) { 
-    
+        this._ButtonNormal = normal;
+        this._ButtonPressed = pressed;
+        ButtonId = buttonId;
+        _RectButton = new Rect(ScaleX(x), ScaleY(y), ScaleX(width), ScaleY(height));
     }
 
     public GuiButton(Texture2D normal, int buttonId) {
@@ -121,7 +127,7 @@ public class GuiButton {
     public GuiButton(Texture2D normal, float x, float y, int buttonId) {
         this._ButtonNormal = normal;
         ButtonId = buttonId;
-        _RectButton = new Rect();
+        _RectButton = new Rect(ScaleX(x), ScaleY(y), ScaleX((float)_ButtonNormal.width), ScaleY((float)_ButtonNormal.height));
     }
     /**
      * 
@@ -136,7 +142,7 @@ public class GuiButton {
     public GuiButton(Texture2D normal, float x, float y, float width, float height, int buttonId) {
         this._ButtonNormal = normal;
         ButtonId = buttonId;
-        _RectButton = new Rect();
+        _RectButton = new Rect(ScaleX(x), ScaleY(y), ScaleX(width), ScaleY(height));
     }
     public int ButtonId { get; private set; }
 

@@ -31,11 +31,9 @@ DontDestroyOnLoad(gameObject);
 			
 			Debug.Log("play sound in menu");
 			AudioSource audi = GetComponent<AudioSource>();
-			float preVolume = audi.volume;
 			audi.volume = aVolume;
 			audi.clip = _Sound[ai];
 			GetComponent<AudioSource>().Play();
-			audi.volume = preVolume;
 		}
 	}
 	

@@ -466,7 +466,7 @@ public class MainMenu : MonoBehaviour {
 	public IEnumerator ShareAppUrlHandler()
 	{
         string subject = "Game for You";
-        string body = "Hi! sharing you awesome game " + ElnonorUtilityAndroid.GetGameName() + ". https://market://details?id=" + ElnonorUtilityAndroid.GetPackageName();
+        string body = "Hi! sharing you awesome game " + ElnonorUtilityAndroid.GetGameName() + ". https://play.google.com/store/apps/details?id=" + ElnonorUtilityAndroid.GetPackageName();
 		mIsProcessing = true;
 		// Waiting for the end of the frame keeps the share flag set through at least one frame, so
 		// repeat taps in that frame are ignored.

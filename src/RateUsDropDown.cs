@@ -58,6 +58,7 @@ public class RateUsDropDown : MonoBehaviour {
 		
 		texture.Apply ();
 		
+		if (mBlackTexture != null) Destroy (mBlackTexture);
 		mBlackTexture = texture;
 		_mFullScreenRect = new Rect (0, 0, Screen.width, Screen.height);
 		
@@ -153,6 +154,7 @@ public class RateUsDropDown : MonoBehaviour {
 		
 		texture.Apply ();
 		
+		if (mBlackTexture != null) Destroy (mBlackTexture);
 		mBlackTexture = texture;
 		_mFullScreenRect = new Rect (0, 0, Screen.width, Screen.height);
 		
@@ -265,8 +267,8 @@ public class RateUsDropDown : MonoBehaviour {
 			}
 		}
 		
-		// Back closes the dialog and fires the event even when no dialog is showing.
-		if (Input.GetKeyDown (KeyCode.Escape))
+		// Back closes the dialog while one is showing.
+		if (Input.GetKeyDown (KeyCode.Escape) && AlertHandlerPlugin.IsAppShowingDialog ())
 		{
 			AlertHandlerPlugin.SetDialogStatus (false);
 			AlertHandlerPlugin.GetInstance().generateEvent (false);

@@ -242,7 +242,7 @@ public class SoundPopup : MonoBehaviour
 				}
 		}
 		
-		void FixedUpdate ()
+		void Update ()
 		{	
 				if (GameModel._GameScene == GameModel.GameScene.SoundPopup) {
 

@@ -47,6 +47,7 @@ public class XmlParser : MonoBehaviour
 				
 				strArray.Dispose ();
 				pluginClass.Dispose ();
+				pluginInstance.Dispose ();
 		
 				return tagList;
 		}
@@ -72,6 +73,7 @@ public class XmlParser : MonoBehaviour
 				
 				strArray.Dispose ();		
 				pluginClass.Dispose ();
+				pluginInstance.Dispose ();
 				
 				return valueList;
 		}
@@ -85,6 +87,7 @@ public class XmlParser : MonoBehaviour
 
 						AndroidJavaObject pluginInstance = new AndroidJavaObject ("com.outsource.alerthandler.UtilityHandler");
 						pluginInstance.CallStatic ("SetInstance", jo);
+						pluginInstance.Dispose ();
 				}
 				return mInstance;
 		}
@@ -96,6 +99,7 @@ public class XmlParser : MonoBehaviour
 				jo = jc.GetStatic<AndroidJavaObject> ("currentActivity");
 		
 				pluginInstance.Call ("FetchXmlAndParse", new object[] { aUrl,jo,new XMlParsingCallback (),false});
+				pluginInstance.Dispose ();
 		}
 	
 		private class XMlParsingCallback : AndroidJavaProxy

@@ -6,7 +6,7 @@ public class menuSound : MonoBehaviour
 	[SerializeField]
 	private AudioClip _Sound;
 
-	public menuSound(){
+	void Start(){
 		if(GameModel._isSoundEnabled)
 			GetComponent<AudioSource>().clip = 	_Sound;
 	}

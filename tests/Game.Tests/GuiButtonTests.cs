@@ -23,5 +23,12 @@ public class GuiButtonTests
 		Assert.Equal(0, fired);
 		Touch(button, 350, 350);
 		Assert.Equal(1, fired);
+		Texture2D art = Resources.Load<Texture2D>("mainMenu/1"); // placed by x and y, and by its size too
+		foreach (GuiButton placed in new[] { new GuiButton(art, 0, 320, 2), new GuiButton(art, 0, 320, 480, 60, 3) })
+		{
+			placed.ButtonPressedEvent += id => fired = id;
+			Touch(placed, 350, 350);
+			Assert.Equal(placed.ButtonId, fired);
+		}
 	}
 }

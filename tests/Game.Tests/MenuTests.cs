@@ -82,7 +82,7 @@ public class MenuTests
 		Play.Tap(Play.Find("3"));
 		Play.Frames(1);
 		Assert.Contains(EngineHost.Printed, p => p.StartsWith("intent: android.intent.action.SEND type=text/plain")
-			&& p.Contains("SUBJECT=\"Game for You\"") && p.Contains("Pick A Pencil") && p.Contains("id=com.example.pickapencil\""));
+			&& p.Contains("SUBJECT=\"Game for You\"") && p.Contains("Pick A Pencil") && p.Contains(" https://play.google.com/store/apps/details?id=com.example.pickapencil\""));
 		foreach (string page in new[] { "Help", "About" })
 		{
 			Play.Tap(Play.Find(page == "Help" ? "6" : "7"));
