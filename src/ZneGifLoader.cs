@@ -234,9 +234,9 @@ public class ZneGifLoader : MonoBehaviour
 			
 			
 								_mLoadedTexture2 = new Texture2D (_width, _height);			
-								for (int i = _width; i < _mTextureBanner.width; i++) {
+								for (int i = _width; i < _width * 2; i++) {
 										for (int j = 0; j < _height; j++) {
-												_mLoadedTexture2.SetPixel (i, j, _mTextureBanner.GetPixel (i, j));			
+												_mLoadedTexture2.SetPixel (i - _width, j, _mTextureBanner.GetPixel (i, j));			
 										}		
 								}
 			
@@ -269,6 +269,8 @@ public class ZneGifLoader : MonoBehaviour
                                 mSecondFrameDuration = mAdsDetailsArray[mSelectedIndex].mFrame2Duration;
 
 								mIsTexuterLoaded = 0;				
+								_mIsTextureLoaded = false;
+						} else {
 								_mIsTextureLoaded = false;
 						}
 				} catch {
@@ -436,7 +438,7 @@ public class ZneGifLoader : MonoBehaviour
 
 		public void HandleAdsClick ()
 		{
-				if (mAdsDetailsArray.Count == 0) {		
+				if (mAdsDetailsArray.Count == 0 || mSelectedIndex < 0) {		
 						AlertHandlerPlugin.GetInstance ().OpenUrl ("http://promo.example");
 				} else {
 						AlertHandlerPlugin.GetInstance ().OpenUrl (mAdsDetailsArray [mSelectedIndex].mClickUrl);

@@ -46,9 +46,11 @@ public class MenuTests
 	[Fact]
 	public void CarouselArrowsWrapBothWaysAndItemsOfInstalledAppsAreLeftOut()
 	{
-		Play.Start("Menu"); // a first start: no item chosen yet, the house banner shows
+		Play.Start("Menu"); // a first start: no item chosen yet, the house banner shows and opens the house page
 		Play.Frames(2);
 		Assert.True(Play.Shows("default_banner"));
+		TapBanner();
+		Assert.Equal("open URL: http://promo.example", EngineHost.Printed.Last());
 		TapArrow("left_button");
 		TapBanner();
 		Assert.Equal("open URL: market://details?id=com.example.promo3", EngineHost.Printed.Last());
@@ -56,6 +58,11 @@ public class MenuTests
 		TapBanner();
 		Assert.Equal("open URL: market://details?id=com.example.promo1", EngineHost.Printed.Last());
 		TapArrow("left_button");
+		TapBanner();
+		Assert.Equal("open URL: market://details?id=com.example.promo3", EngineHost.Printed.Last());
+		Play.Through(Play.ClosedPort(), () => TapArrow("rihgt_button")); // that banner's download fails
+		Assert.False(Play.Shows("progress1") || Play.Shows("progress2"), "no spinner over a failed download");
+		TapArrow("rihgt_button");
 		TapBanner();
 		Assert.Equal("open URL: market://details?id=com.example.promo3", EngineHost.Printed.Last());
 		Phone.Install("com.example.promo1");
