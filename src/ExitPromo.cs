@@ -150,7 +150,7 @@ public class ExitPromo : MonoBehaviour
 		// Restarting its timer resumes the banner rotation for this screen.
 		_GifLoader.startTimerAgain();
 		
-		// Setting the scene last means FixedUpdate and OnGUI only act after every field above has
+		// Setting the scene last means Update and OnGUI only act after every field above has
 		// been assigned.
 		GameModel._GameScene = GameModel.GameScene.ExitScene;
 		
@@ -251,7 +251,7 @@ public class ExitPromo : MonoBehaviour
 		}
 	}
 	
-	void FixedUpdate ()
+	void Update ()
 	{
 		if (GameModel._GameScene == GameModel.GameScene.ExitScene)
 		{
