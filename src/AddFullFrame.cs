@@ -505,7 +505,7 @@ public class AddFullFrame : MonoBehaviour,GoogleCallBack
 					_SecondImageSubUrl = InitializeAddHandler._WrapperAddImageUrl [1].Substring (0, _SecondImageUrlLenghth);
 				}
 				Debug.Log ("suburl" + _SecondImageSubUrl);
-				RequestUrl = RequestUrl + "&imageurll2=" + WWW.EscapeURL (_SecondImageSubUrl);
+				RequestUrl = RequestUrl + "&imageurl2=" + WWW.EscapeURL (_SecondImageSubUrl);
 			} else {
 				RequestUrl = RequestUrl + "&imageurl2=null";
 			}
@@ -647,7 +647,7 @@ public class AddFullFrame : MonoBehaviour,GoogleCallBack
 					mBannerClickurl = mImageClickUrlDownLoded.Substring(0, mImageClickUrlDownLoded.Length - 4);
 					string[] seperator = {"#_#"};
 					string[] args = mBannerClickurl.Split(seperator, System.StringSplitOptions.RemoveEmptyEntries);
-					Application.OpenURL("sms: "+args[0]);
+					Application.OpenURL("sms:"+args[0]);
 				}
 				else
 				{

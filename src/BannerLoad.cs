@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using zneGIF;
 using System;
+using System.Linq;
 
 
 public class BannerLoad : MonoBehaviour {
@@ -86,7 +87,7 @@ public class BannerLoad : MonoBehaviour {
             string[] text = result.Split(delimiterChars, StringSplitOptions.RemoveEmptyEntries);
             mURL_Length = text.Length;
 
-            int legth = mURL_Length / 2;
+            int legth = (mURL_Length + 1) / 2;
 
             mTempPackage = new string[legth];
 
@@ -108,9 +109,10 @@ public class BannerLoad : MonoBehaviour {
 
 
             mPackageList.Clear();
+            mClickUrlList.Clear();
             for (int i = 0; i < mTempPackage.Length; i++)
             {
-                if ((!ElnonorUtilityAndroid.IsPackageInstalled(mTempPackage[i])) && (!PlayerPrefs.GetString(PACKAGE_SAVED_INFO, string.Empty).Contains(mTempPackage[i])))
+                if ((!ElnonorUtilityAndroid.IsPackageInstalled(mTempPackage[i])) && (!PlayerPrefs.GetString(PACKAGE_SAVED_INFO, string.Empty).Split('#').Contains(mTempPackage[i])))
                 {
                     mPackageList.Add(mTempPackage[i]);
                     mClickUrlList.Add(mPackageClickURL[i]);

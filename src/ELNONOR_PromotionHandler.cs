@@ -3,6 +3,7 @@ using System.Collections;
 using System;
 using System.Text;
 using System.Collections.Generic;
+using System.Linq;
    
 public class ELNONOR_PromotionHandler : MonoBehaviour
 {
@@ -93,6 +94,10 @@ public class ELNONOR_PromotionHandler : MonoBehaviour
 	
 	private void Install_Button_Event(int aId)
 	{
+		if(mPackageList.Count == 0)
+		{
+			return;
+		}
 		if(mPackageList[mTextureId].Contains("_"))
 		{
 			string[] m_return = mPackageList[mTextureId].Split(new string[] { "_" }, StringSplitOptions.RemoveEmptyEntries);
@@ -225,7 +230,7 @@ public class ELNONOR_PromotionHandler : MonoBehaviour
 		{
 			string package = mTempPackage[i].Split('_')[0].Trim();
 			if (!ElnonorUtilityAndroid.IsPackageInstalled(package) 
-					&& !PlayerPrefs.GetString(PACKAGE_SAVED_INFO, string.Empty).Contains(package))
+					&& !PlayerPrefs.GetString(PACKAGE_SAVED_INFO, string.Empty).Split('#').Contains(package))
 			{
 				mPackageList.Add(mTempPackage[i]);
 			    count++;
@@ -265,7 +270,7 @@ public class ELNONOR_PromotionHandler : MonoBehaviour
 		yield return www;
 		try
 		{
-			if (www.error == null)
+			if (www.error == null && www.url == URL)
 			{         
 					Texture2D ServerTexture = new Texture2D(1, 1);
 					www.LoadImageIntoTexture(ServerTexture);
@@ -332,7 +337,7 @@ public class ELNONOR_PromotionHandler : MonoBehaviour
 				}
 			
 			if(ElnonorUtilityAndroid.IsPackageInstalled(mFilterPackage) 
-				&& !PlayerPrefs.GetString(PACKAGE_SAVED_INFO, string.Empty).Contains(mFilterPackage))
+				&& !PlayerPrefs.GetString(PACKAGE_SAVED_INFO, string.Empty).Split('#').Contains(mFilterPackage))
 			{
 				String tempPackage = mFilterPackage;
 				if(tempPackage != ElnonorUtilityAndroid.GetPackageName())
@@ -346,7 +351,7 @@ public class ELNONOR_PromotionHandler : MonoBehaviour
                                  + tempPackage + "&platform=android";
 						
 						string savedData = PlayerPrefs.GetString(PACKAGE_SAVED_INFO, string.Empty);
-	               		savedData += tempPackage;
+	               		savedData += "#" + tempPackage;
                 		PlayerPrefs.SetString(PACKAGE_SAVED_INFO, savedData);
 						
 						WWW www    = new WWW(urlTohit);
@@ -388,10 +393,10 @@ public class ELNONOR_PromotionHandler : MonoBehaviour
 		
 		if(!Loading._isProgressRuning)
 		{
-    		GUI.DrawTexture( new Rect( ScaleX(13), ScaleX(74),
+    		GUI.DrawTexture( new Rect( ScaleX(13), ScaleY(74),
                                ScaleX(454), Screen.height - ScaleY(135)  ), _TextureBlackBg);
 		}
-		    GUI.DrawTexture( new Rect( ScaleX(13), ScaleX(74),
+		    GUI.DrawTexture( new Rect( ScaleX(13), ScaleY(74),
                                 ScaleX(454), Screen.height - ScaleY(135)  ), PackageTexture);
 			
 		    GUI.DrawTexture(new Rect( ScaleX(13), ScaleY(20),ScaleX(mTextureLabel.width), ScaleY(mTextureLabel.height)), mTextureLabel);	

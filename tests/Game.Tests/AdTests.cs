@@ -23,7 +23,7 @@ public class AdTests
 		// The ad server hands them out in turn; a tap on the close button fetches twice.
 		// A banner decoded from its image has no name; a GIF's frames are named after the file.
 		(string link, string image)[] ads = { ("market://details?id=com.example.ad1", ""), ("http://www.ads.example/offer", ""),
-			("sms: 5550100", ""), ("market://details?id=com.example.ad2", "small.gif"), ("tel://5550100", "small.gif") };
+			("sms:5550100", ""), ("market://details?id=com.example.ad2", "small.gif"), ("tel://5550100", "small.gif") };
 		foreach ((string link, string image) in ads)
 		{
 			GameOverAgain();
