@@ -433,8 +433,8 @@ public class GamePlay : MonoBehaviour
 				PlayerPrefs.SetInt("TargetWire"+GameModel.mWireTypeMode+""+GameModel.mGameModeId,mTargetWire);
 				PlayerPrefs.SetInt("TargetTime"+GameModel.mWireTypeMode+""+GameModel.mGameModeId,mTargetTime);
 			} else {
-				mTargetTime = PlayerPrefs.GetInt("TargetTime"+GameModel.mWireTypeMode+""+GameModel.mGameModeId,0) + 30;
-				mTargetWire = PlayerPrefs.GetInt("TargetWire"+GameModel.mWireTypeMode+""+GameModel.mGameModeId,0) + 30;
+				mTargetTime = PlayerPrefs.GetInt("TargetTime"+GameModel.mWireTypeMode+""+GameModel.mGameModeId,0);
+				mTargetWire = PlayerPrefs.GetInt("TargetWire"+GameModel.mWireTypeMode+""+GameModel.mGameModeId,0);
 				PlayerPrefs.SetInt("TargetWire"+GameModel.mWireTypeMode+""+GameModel.mGameModeId,mTargetWire);
 				PlayerPrefs.SetInt("TargetTime"+GameModel.mWireTypeMode+""+GameModel.mGameModeId,mTargetTime);
 			}

@@ -138,6 +138,9 @@ public class PencilGameTests
 		Assert.Contains("Pick 35 Pencils", Play.Labels());
 		Play.StartLevel(2);
 		Assert.Contains("Pick 30 Pencils in 30 Seconds", Play.Labels());
+		Pick(30);
+		Play.Frames(60);
+		Assert.Contains("Pick 60 Pencils in 60 Seconds", Play.Labels());
 		Play.StartLevel(3);
 		Assert.True(Drawn("tpopup") && !Play.Shows("Pick "));
 
