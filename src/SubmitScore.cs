@@ -300,7 +300,7 @@ public class SubmitScore : MonoBehaviour
 					GUI.DrawTexture (_RectFlag, _TextureFlag);
 	
 					GUI.Label (new Rect (ScaleX (45), ScaleY (295), ScaleX (400), ScaleY (60)), "<color=White>" + mPlayerName + "</color>", FontScore);
-					GUI.Label (new Rect (ScaleX (45), ScaleY (427), ScaleX (400), ScaleY (60)), "<color=White>" + mCountryName + "</color>", FontScore);
+					GUI.Label (new Rect (ScaleX (45), ScaleY (427), ScaleX (400), ScaleY (60)), "<color=White>" + (mCountryName.Length > 15 ? mCountryName.Substring (0, 15) + ".." : mCountryName) + "</color>", FontScore);
 				} else {
 					GUI.DrawTexture (_RectAlertPopup, _TextureAlertPopup);
 					GUI.Label (new Rect (_RectAlertPopup.x + ScaleX (40), _RectAlertPopup.y + ScaleY (70), ScaleX (200), ScaleY (60)), "<color=White>" + _AlertMessege + "</color>", FontLabel);
@@ -314,9 +314,6 @@ public class SubmitScore : MonoBehaviour
 					if (GUI.Button (new Rect (0, buttonPositionOnY, _ScreenWidth, ScaleY (25)), "<color=white>" + _CountryList [i] + "</color>", FontScore)) {
 						mCountryName = _CountryList [i];
 				
-						if (mCountryName.Length > 15) {
-							mCountryName = mCountryName.Substring (0, 15) + "..";
-						}
 						_isCountryListShowing = false;
 						PlayerPrefs.SetString ("Country", mCountryName);
 						GetFlagfromServer ();

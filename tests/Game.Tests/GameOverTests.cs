@@ -52,6 +52,10 @@ public class GameOverTests
 			Play.Tap(60, 300);
 			Program.Type("Ravi Kumar");
 			Play.Tap(60, 430);
+			Play.Tap(Play.Find("Antigua and Barbuda"));
+			Play.Frames(1);
+			Assert.Equal("Antigua and Barbuda", PlayerPrefs.GetString("Country"));
+			Play.Tap(60, 430);
 			Program.Drag(240, 640, -600);
 			Program.Drag(240, 640, -600);
 			Play.Tap(Play.Find("Canada"));
