@@ -34,10 +34,21 @@ public class GameOverTests
 			Play.Tap(Play.Find("1"));
 			Assert.True(Play.Shows("submit"), "Submit opens its popup");
 			Play.Back();
-			Play.Tap(Play.Find("2"));
+			Rect replay = Play.Find("2");
+			Play.Tap(replay);
 			Play.Frames(1);
 			Assert.Equal("GamePlay", EngineHost.SceneName);
 			Assert.Equal(3, GamePlay.mLifeCounter);
+			Play.Frames(60);
+			Play.Tap(240, 400);
+			Play.Frames(20);
+			for (int i = 0; i < 3; i++, Play.Frames(25))
+				Play.Tap(5, 795);
+			Play.Frames(100);
+			Assert.True(Play.Shows("x"), "the next game over shows the server's ad");
+			Play.Tap(replay);
+			Play.Frames(1);
+			Assert.Equal("GameOver", EngineHost.SceneName);
 		});
 	}
 
@@ -49,6 +60,7 @@ public class GameOverTests
 			LoseARound();
 			Play.Tap(Play.Find("1"));
 			Assert.Contains("India", Play.Labels());
+			Assert.True(Play.Shows("thumbnail"), "the flag shows");
 			Play.Tap(60, 300);
 			Program.Type("Ravi Kumar");
 			Play.Tap(60, 430);
