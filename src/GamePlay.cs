@@ -157,7 +157,7 @@ public class GamePlay : MonoBehaviour
 
 		if (mPromoSelectedIndex > 2) {
 			mPromoSelectedIndex = 0;
-			PlayerPrefs.SetInt ("PromoIndex", mPromoSelectedIndex);
+			PlayerPrefs.SetInt ("PromoIndex", mPromoSelectedIndex + 1);
 		} else {
 			PlayerPrefs.SetInt ("PromoIndex", mPromoSelectedIndex + 1);
 		}
@@ -247,7 +247,7 @@ public class GamePlay : MonoBehaviour
 		selectedLevel = PlayerPrefs.GetInt ("level", 1);
 		if (selectedLevel > 9) {
 			selectedLevel = 1;
-			PlayerPrefs.SetInt ("level", 1);
+			PlayerPrefs.SetInt ("level", selectedLevel + 1);
 		} else {
 			PlayerPrefs.SetInt ("level", selectedLevel + 1);
 		}
@@ -498,10 +498,10 @@ public class GamePlay : MonoBehaviour
 					} else {
 						GUI.Label(new Rect(ScaleX(200), ScaleY(15), ScaleX(200), ScaleY(60)), "<color=White>-"+GetTextFromInt2(GameModel.mScoreInf)+"</color>",FontScore);
 					}
-					if(mPickedWire<9) {
+					if(mPickedWire<=9) {
 						GUI.Label(new Rect(ScaleX(50), ScaleY(15), ScaleX(200), ScaleY(100)),"<color=White>0"+mPickedWire+"</color>",FontScore);
 					} else {
-						GUI.Label(new Rect(ScaleX(50), ScaleY(15), ScaleX(200), ScaleY(100)),"<color=White>0"+mPickedWire+"</color>",FontScore);
+						GUI.Label(new Rect(ScaleX(50), ScaleY(15), ScaleX(200), ScaleY(100)),"<color=White>"+mPickedWire+"</color>",FontScore);
 					}	
 				}
 				if (GameModel.mGameModeId == 3) {
@@ -744,6 +744,7 @@ public class GamePlay : MonoBehaviour
 				mBonusList[i].update();
 				if (mBonusList[i].mRect.y < -ScaleY(200)) {
 					mBonusList.RemoveAt(i);
+					i--;
 				}
 			}
 			// The game-over image slides down until centred, then waits 50 more frames before the
@@ -931,8 +932,8 @@ public class GamePlay : MonoBehaviour
 	{
 		if (mTopWireSelectedIndex == 0 || mTopWireIndex != mTopWireSelectedIndex) {
 			_mTopLayerGameObj = GameObject.Find("obj"+mTopWireIndex);
-			_mSelectedPencilColor = new Color(_mTopLayerGameObj.GetComponentInChildren<SpriteRenderer>().color.r,_mTopLayerGameObj.GetComponentInChildren<SpriteRenderer>().color.b,_mTopLayerGameObj.GetComponentInChildren<SpriteRenderer>().color.g,1);
-			_mSelectedPencilTransparentColor = new Color(_mSelectedPencilColor.a,_mSelectedPencilColor.b,_mSelectedPencilColor.g,0);
+			_mSelectedPencilColor = new Color(_mTopLayerGameObj.GetComponentInChildren<SpriteRenderer>().color.r,_mTopLayerGameObj.GetComponentInChildren<SpriteRenderer>().color.g,_mTopLayerGameObj.GetComponentInChildren<SpriteRenderer>().color.b,1);
+			_mSelectedPencilTransparentColor = new Color(_mSelectedPencilColor.r,_mSelectedPencilColor.g,_mSelectedPencilColor.b,0);
 		}
 		if (_mTopLayerGameObj == null) {
 			_mTopLayerGameObj = GameObject.Find("obj"+mTopWireIndex);
