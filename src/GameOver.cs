@@ -280,7 +280,8 @@ public class GameOver : MonoBehaviour
 				break;
 			case RATEUS_ID:
 				RateUsDropDown _RateUs = base.gameObject.GetComponent<RateUsDropDown>();
-				// Subscribes on every rate-us click, so repeated clicks add repeat handlers.
+				// Removed before it is added, so repeated clicks keep one handler; OnDestroy removes it.
+				AlertHandlerPlugin._mRateUsDialogEvent -= rateUsDialogEvent;
 				AlertHandlerPlugin._mRateUsDialogEvent += rateUsDialogEvent;
 				_RateUs.ShowRateUsDialogFromMenu();
 				break;
@@ -300,6 +301,10 @@ public class GameOver : MonoBehaviour
 		{
 			InitializeAddHandler._GoogleBannerTopAd.ShowGoogleBannerAdd();
 		}
+	}
+	void OnDestroy()
+	{
+		AlertHandlerPlugin._mRateUsDialogEvent -= rateUsDialogEvent;
 	}
 	/// <summary>
 	/// Resets play state before loading the GamePlay scene: three lives, no picked wire, timer at

@@ -608,6 +608,10 @@ public class GamePlay : MonoBehaviour
 			InitializeAddHandler._GoogleBannerTopAd.ShowGoogleBannerAdd();
 			}
 	}
+	void OnDestroy()
+	{
+		AlertHandlerPlugin._mRateUsDialogEvent -= rateUsDialogEvent;
+	}
 	/// <summary>
 	/// The ids match the constants given to each GuiButton.
 	/// </summary>
@@ -642,6 +646,7 @@ public class GamePlay : MonoBehaviour
 		
 		case 3:
 			RateUsDropDown mRateUsDropDown =  gameObject.GetComponent<RateUsDropDown>();
+			AlertHandlerPlugin._mRateUsDialogEvent -= rateUsDialogEvent;
 			AlertHandlerPlugin._mRateUsDialogEvent += rateUsDialogEvent;
 			mRateUsDropDown.ShowRateUsDialogFromMenu();
 			break;
