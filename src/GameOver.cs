@@ -560,13 +560,13 @@ public class GameOver : MonoBehaviour
 
 	}
     /// <summary>
-    /// Names over 12 characters keep their first 13 and get "..".
+    /// Names over 12 characters keep their first 12 and get "..".
     /// </summary>
     public string maxString12(string str)
     {
         if (str.Length > 12)
         {
-            return str.Substring(0, 13) + "..";
+            return str.Substring(0, 12) + "..";
         }
         return str;
     }

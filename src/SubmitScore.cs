@@ -251,7 +251,7 @@ public class SubmitScore : MonoBehaviour
 	string maxString12 (string str)
 	{
 		if (str.Length > 12) {
-			return str.Substring (0, 13) + "..";
+			return str.Substring (0, 12) + "..";
 		} else {
 			return str;
 		}
