@@ -201,8 +201,11 @@ public class GameOver : MonoBehaviour
 					GUI.skin = _GuiSkin;
 					GUI.Label(new Rect(tempX, tempY, tempVector.x, tempVector.y), "<color=white>" + label + "</color>",  FontScore);
 					GUI.Label(new Rect(ScaleX(50), ScaleY(740), ScaleX(200), ScaleY(60)), "<color=White>Coins: " + GetTextFromInt(mCoinCounter) + "</color>", FontScore);
-					// mFlagThumbnail stays unset until the flag download finishes.
-					GUI.DrawTexture(_RectFlag, mFlagThumbnail);
+					// mFlagThumbnail stays unset until the flag download finishes; it is drawn once it has come.
+					if (mFlagThumbnail != null)
+					{
+						GUI.DrawTexture(_RectFlag, mFlagThumbnail);
+					}
 					_BannerAddImp.SetXAndY(true, Screen.width, 80, true);
                 }
                 else
@@ -409,6 +412,7 @@ public class GameOver : MonoBehaviour
 		{
 			Debug.Log("WWW Error: " + www.error);
 		}
+		www.Dispose();
 
 	}
 
@@ -430,6 +434,7 @@ public class GameOver : MonoBehaviour
 		{
 			Debug.Log("WWW Error: " + www.error);
 		}
+		www.Dispose();
 
 
 	}

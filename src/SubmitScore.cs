@@ -410,6 +410,7 @@ public class SubmitScore : MonoBehaviour
 		} else {
 			print ("WWW Error: " + www.error);
 		}
+		www.Dispose ();
 	}
 
 	void GetFlagTextureFromServer (string str)
@@ -430,6 +431,7 @@ public class SubmitScore : MonoBehaviour
 		} else {
 			print ("WWW Error: " + www.error);
 		}    
+		www.Dispose ();
 	}
 
 	void GetCountryNameFromSever ()
@@ -452,6 +454,7 @@ public class SubmitScore : MonoBehaviour
 		} else {
 			print ("WWW Error: " + www.error);
 		}
+		www.Dispose ();
 	}
 
 	float ScaleX (float x)
