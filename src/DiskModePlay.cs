@@ -569,6 +569,7 @@ public class DiskModePlay : MonoBehaviour {
                 mBonusList[_counter].update();
                 if (mBonusList[_counter].mRect.y < -ScaleY(200)) {
                     mBonusList.RemoveAt(_counter);
+                    _counter--;
                 }
             }
             for (int _counter = 0; _counter < mDiskList.Count; _counter++) {
