@@ -201,8 +201,11 @@ public class GameOver : MonoBehaviour
 					GUI.skin = _GuiSkin;
 					GUI.Label(new Rect(tempX, tempY, tempVector.x, tempVector.y), "<color=white>" + label + "</color>",  FontScore);
 					GUI.Label(new Rect(ScaleX(50), ScaleY(740), ScaleX(200), ScaleY(60)), "<color=White>Coins: " + GetTextFromInt(mCoinCounter) + "</color>", FontScore);
-					// mFlagThumbnail stays unset until the flag download finishes.
-					GUI.DrawTexture(_RectFlag, mFlagThumbnail);
+					// mFlagThumbnail stays unset until the flag download finishes; it is drawn once it has come.
+					if (mFlagThumbnail != null)
+					{
+						GUI.DrawTexture(_RectFlag, mFlagThumbnail);
+					}
 					_BannerAddImp.SetXAndY(true, Screen.width, 80, true);
                 }
                 else
@@ -280,7 +283,8 @@ public class GameOver : MonoBehaviour
 				break;
 			case RATEUS_ID:
 				RateUsDropDown _RateUs = base.gameObject.GetComponent<RateUsDropDown>();
-				// Subscribes on every rate-us click, so repeated clicks add repeat handlers.
+				// Removed before it is added, so repeated clicks keep one handler; OnDestroy removes it.
+				AlertHandlerPlugin._mRateUsDialogEvent -= rateUsDialogEvent;
 				AlertHandlerPlugin._mRateUsDialogEvent += rateUsDialogEvent;
 				_RateUs.ShowRateUsDialogFromMenu();
 				break;
@@ -300,6 +304,10 @@ public class GameOver : MonoBehaviour
 		{
 			InitializeAddHandler._GoogleBannerTopAd.ShowGoogleBannerAdd();
 		}
+	}
+	void OnDestroy()
+	{
+		AlertHandlerPlugin._mRateUsDialogEvent -= rateUsDialogEvent;
 	}
 	/// <summary>
 	/// Resets play state before loading the GamePlay scene: three lives, no picked wire, timer at
@@ -404,6 +412,7 @@ public class GameOver : MonoBehaviour
 		{
 			Debug.Log("WWW Error: " + www.error);
 		}
+		www.Dispose();
 
 	}
 
@@ -425,6 +434,7 @@ public class GameOver : MonoBehaviour
 		{
 			Debug.Log("WWW Error: " + www.error);
 		}
+		www.Dispose();
 
 
 	}
@@ -555,13 +565,13 @@ public class GameOver : MonoBehaviour
 
 	}
     /// <summary>
-    /// Names over 12 characters keep their first 13 and get "..".
+    /// Names over 12 characters keep their first 12 and get "..".
     /// </summary>
     public string maxString12(string str)
     {
         if (str.Length > 12)
         {
-            return str.Substring(0, 13) + "..";
+            return str.Substring(0, 12) + "..";
         }
         return str;
     }
