@@ -268,7 +268,7 @@ public class AddFullFrame : MonoBehaviour,GoogleCallBack
 		}
 	}
 	
-	void FixedUpdate()
+	void Update()
 	{
 
 		if (!mIsAdsVisible)
