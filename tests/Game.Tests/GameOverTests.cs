@@ -11,6 +11,12 @@ public class GameOverTests
 		Play.StartLevel(1);
 		for (int i = 0; i < 5; i++, Play.Frames(3))
 			Play.Tap(EngineHost.VisibleSprites().Last(s => s.ObjectName.StartsWith("obj")).Rect);
+		MissThrice();
+	}
+
+	// Three misses cost the last life: the game-over screen follows.
+	static void MissThrice()
+	{
 		for (int i = 0; i < 3; i++, Play.Frames(25))
 			Play.Tap(5, 795);
 		Play.Frames(100);
@@ -39,12 +45,8 @@ public class GameOverTests
 			Play.Frames(1);
 			Assert.Equal("GamePlay", EngineHost.SceneName);
 			Assert.Equal(3, GamePlay.mLifeCounter);
-			Play.Frames(60);
-			Play.Tap(240, 400);
-			Play.Frames(20);
-			for (int i = 0; i < 3; i++, Play.Frames(25))
-				Play.Tap(5, 795);
-			Play.Frames(100);
+			Play.SendTargetAway();
+			MissThrice();
 			Assert.True(Play.Shows("x"), "the next game over shows the server's ad");
 			Play.Tap(replay);
 			Play.Frames(1);

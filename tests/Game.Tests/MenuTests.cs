@@ -281,9 +281,7 @@ public class MenuTests
 	public void NativeBridgeShowsATimedToastAndOffTheNetworkOpensTheHousePage()
 	{
 		Play.Start("GamePlay");
-		Play.Frames(60);
-		Play.Tap(240, 400);
-		Play.Frames(20);
+		Play.SendTargetAway();
 		for (int n = Scenes.PENCILS; n > Scenes.PENCILS - 4; n--, Play.Frames(10))
 			Play.Tap(EngineHost.VisibleSprites().Last(s => s.ObjectName == "obj" + n).Rect);
 		Assert.True(Play.Printed("toast: Well done! Pick topmost pencil and enjoy. (4 s)"));

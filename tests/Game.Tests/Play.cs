@@ -51,6 +51,12 @@ public static class Play
 	{
 		Start("GameOption", prefs.Append(("ToggaleSelection", mode)).ToArray());
 		Tap(EngineHost.VisibleImages().First(i => i.gameObject.name == "Baby").rect);
+		SendTargetAway();
+	}
+
+	// Once the pencil game's target popup has slid in, a tap sends it away.
+	public static void SendTargetAway()
+	{
 		Frames(60);
 		Tap(240, 400);
 		Frames(20);
