@@ -72,17 +72,7 @@ public class ScoreScene : MonoBehaviour
 		}
 		GUI.DrawTexture (new Rect (0, 0, Screen.width, Screen.height), _TextureBg);
 		for (int i = 0; i < _ScoreRows.Count; i++) {
-			GUI.Label (new Rect (ScaleX (40), ScaleY (160 + i * 50), ScaleX (400), ScaleY (50)), "<color=White>" + _ScoreRows [i] + "</color>", FontScore);
+			GUI.Label (new Rect (AlertHandlerPlugin.ScaleX (40), AlertHandlerPlugin.ScaleY (160 + i * 50), AlertHandlerPlugin.ScaleX (400), AlertHandlerPlugin.ScaleY (50)), "<color=White>" + _ScoreRows [i] + "</color>", FontScore);
 		}
-	}
-
-	private float ScaleX (float x)
-	{
-		return x * Screen.width / 480f;
-	}
-
-	private float ScaleY (float y)
-	{
-		return y * Screen.height / 800f;
 	}
 }
