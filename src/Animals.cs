@@ -70,14 +70,14 @@ public class Animals : MonoBehaviour {
 	private float ScaleX(float x){
 		// Maps a 480-wide layout onto the real screen width; equals x * Screen.width / 480. At
 		// width 960 the extra is 100%, so 50 becomes 100.
-		float bigLibNumber = (Screen.width - 480f) / 480f * 100f;
-		float newPercentX = (x * bigLibNumber) / 100;
+		float percent = (Screen.width - 480f) / 480f * 100f;
+		float newPercentX = (x * percent) / 100;
 		return x + newPercentX;
 	}
 	
 	private float ScaleY(float y){
-		float bigLibNumber = (Screen.height - 800f) / 800 * 100;
-		float newPercentY = (y * bigLibNumber) / 100;
+		float percent = (Screen.height - 800f) / 800 * 100;
+		float newPercentY = (y * percent) / 100;
 		return y + newPercentY;
 	}
 

@@ -97,13 +97,13 @@ public class BannerLoad : MonoBehaviour {
             {
                 if (i % 2 == 0)// get packagename
                 {
-                    mTempPackage[k] = text[i].Trim();
-                    k++;
+                    mTempPackage[mPackageIndex] = text[i].Trim();
+                    mPackageIndex++;
                 }
                 else// get url
                 {
-                    mPackageClickURL[l] = text[i].Trim();
-                    l++;
+                    mPackageClickURL[mClickURLIndex] = text[i].Trim();
+                    mClickURLIndex++;
                 }
             }
 
@@ -140,8 +140,8 @@ public class BannerLoad : MonoBehaviour {
     string URL;
     string[] mTempPackage = new string[1];
 
-    private int k;
-    private int l;
+    private int mPackageIndex;
+    private int mClickURLIndex;
     private int count;
     private int mURL_Length = 1;
     string[] mPackageClickURL = new string[1];

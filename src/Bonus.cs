@@ -26,14 +26,14 @@ public class Bonus {
 		GUI.DrawTexture(mRect,mTexture);
 	}
 	private float ScaleX(float x){
-		float bigLibNumber = (Screen.width - 480f) / 480f * 100f;
-		float newPercentX = (x * bigLibNumber) / 100;
+		float percent = (Screen.width - 480f) / 480f * 100f;
+		float newPercentX = (x * percent) / 100;
 		return x + newPercentX;
 	}
 	
 	private float ScaleY(float y){
-		float bigLibNumber = (Screen.height - 800f) / 800 * 100;
-		float newPercentY = (y * bigLibNumber) / 100;
+		float percent = (Screen.height - 800f) / 800 * 100;
+		float newPercentY = (y * percent) / 100;
 		return y + newPercentY;
 	}
 }

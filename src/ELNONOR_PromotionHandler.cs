@@ -102,10 +102,10 @@ public class ELNONOR_PromotionHandler : MonoBehaviour
 		{
 			string[] m_return = mPackageList[mTextureId].Split(new string[] { "_" }, StringSplitOptions.RemoveEmptyEntries);
 			int haha = m_return.Length;
-			String hell = m_return[1].Trim();
-			if(IsStoreUrl(hell))
+			String storeUrl = m_return[1].Trim();
+			if(IsStoreUrl(storeUrl))
 			{
-            	UnityEngine.Application.OpenURL(hell);
+            	UnityEngine.Application.OpenURL(storeUrl);
 			}
 			}
 		else{
@@ -139,8 +139,8 @@ public class ELNONOR_PromotionHandler : MonoBehaviour
 			{
 				string[] m_return = mPackageList[mTextureId].Split(new string[] { "_" }, StringSplitOptions.RemoveEmptyEntries);
                 int haha = m_return.Length;
-				String abc = m_return[0].Trim();
-				string Address = BASE_URL_TO_GET_IMAGE + abc + ".jpg";
+				String package = m_return[0].Trim();
+				string Address = BASE_URL_TO_GET_IMAGE + package + ".jpg";
 				URL = Address;
 				WWW www = new WWW(Address);
 			    StartCoroutine(DownloadStaticTexture(www));
@@ -172,8 +172,8 @@ public class ELNONOR_PromotionHandler : MonoBehaviour
 			{
 				string[] m_return = mPackageList[mTextureId].Split(new string[] { "_" }, StringSplitOptions.RemoveEmptyEntries);
                 int haha = m_return.Length;
-				String abc = m_return[0].Trim();
-				string Address = BASE_URL_TO_GET_IMAGE + abc + ".jpg";
+				String package = m_return[0].Trim();
+				string Address = BASE_URL_TO_GET_IMAGE + package + ".jpg";
 				URL = Address;
 				WWW www = new WWW(Address);
 			    StartCoroutine(DownloadStaticTexture(www));
@@ -246,8 +246,8 @@ public class ELNONOR_PromotionHandler : MonoBehaviour
 			{
 				string[] m_parts = mPackageList[0].Split(new string[] { "_" }, StringSplitOptions.RemoveEmptyEntries);
                 int haha = m_parts.Length;
-				String abc = m_parts[0].Trim();
-				string Address = BASE_URL_TO_GET_IMAGE + abc + ".jpg";
+				String package = m_parts[0].Trim();
+				string Address = BASE_URL_TO_GET_IMAGE + package + ".jpg";
 				URL = Address;
 				WWW www = new WWW(Address);
 			    StartCoroutine(DownloadStaticTexture(www));

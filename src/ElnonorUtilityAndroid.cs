@@ -26,14 +26,14 @@ public class ElnonorUtilityAndroid
 	
 	public static bool IsPackageInstalled(string aPackageName)
 	{
-		AndroidJavaObject x = GetUnityActivity();
-		if (null != x)
+		AndroidJavaObject activity = GetUnityActivity();
+		if (null != activity)
 		{
 			int flagsMetaData = new AndroidJavaClass(
 					"android.content.pm.PackageManager")
 					.GetStatic<int>("GET_META_DATA");
 
-			AndroidJavaObject pm = x.Call<AndroidJavaObject>(
+			AndroidJavaObject pm = activity.Call<AndroidJavaObject>(
 					"getPackageManager");
 			int flagsActivities = new AndroidJavaClass(
 					"android.content.pm.PackageManager")
@@ -55,12 +55,12 @@ public class ElnonorUtilityAndroid
 	{
 
 		var packageName = "Not Set";
-		var x = GetUnityActivity();
-		if (null != x)
+		var activity = GetUnityActivity();
+		if (null != activity)
 		{
 			try 
 			{
-				packageName = x.Call<string>("getPackageName");
+				packageName = activity.Call<string>("getPackageName");
 			} 
 			catch (AndroidJavaException aJavaEx)
 			{

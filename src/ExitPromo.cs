@@ -309,9 +309,9 @@ public class ExitPromo : MonoBehaviour
 		// this equals x * Screen.width / 480. For example, x=20 on a 720-wide screen gives 30.
 		float factor = (Screen.width - 480f) / 480f * 100f;
 	
-		float xx = x * factor / 100.0f;
+		float extra = x * factor / 100.0f;
 	
-		return x + xx;
+		return x + extra;
 	}
 	
 	public static float ScaleY (float y)
@@ -319,8 +319,8 @@ public class ExitPromo : MonoBehaviour
 		// Same rule on an 800-high layout, e.g. y=320 on 1280 gives 512.
 		float factor = (Screen.height - 800.0f) / 800.0f * 100f;
 	
-		float yy = y * factor / 100.0f;
+		float extra = y * factor / 100.0f;
 	
-		return y + yy;
+		return y + extra;
 	}
 }

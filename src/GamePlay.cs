@@ -1311,9 +1311,9 @@ public class GamePlay : MonoBehaviour
 	/// </summary>
 	private float ScaleX(float x) {
 		float fActual = (float)(((float)Screen.width - (float)480) / 480) * 100;
-		float gg = (float) (x * fActual) / 100;
+		float extra = (float) (x * fActual) / 100;
 		
-		return x + gg;
+		return x + extra;
 	}
 	
 	/// <summary>
@@ -1321,8 +1321,8 @@ public class GamePlay : MonoBehaviour
 	/// </summary>
 	private float ScaleY(float y) {
 		float fActual = (float)(((float)Screen.height - (float)800) / 800) * 100;
-		float gg = (float) (y * fActual) / 100;
-		return y + gg;
+		float extra = (float) (y * fActual) / 100;
+		return y + extra;
 	}
 		
 	/// <summary>

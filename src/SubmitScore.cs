@@ -459,15 +459,15 @@ public class SubmitScore : MonoBehaviour
 
 	float ScaleX (float x)
 	{
-		float moveXByX1 = ((Screen.width) - 480f) / (480f) * 100;
-		float factorX = x * ((moveXByX1)) / 100;
+		float percentX = ((Screen.width) - 480f) / (480f) * 100;
+		float factorX = x * ((percentX)) / 100;
 		return x + factorX;
 	}
 
 	float ScaleY (float y)
 	{
-		float moveYByX1 = ((Screen.height) - 800f) / (800f) * 100;
-		float factorY = y * ((moveYByX1)) / 100;
+		float percentY = ((Screen.height) - 800f) / (800f) * 100;
+		float factorY = y * ((percentY)) / 100;
 		return y + factorY;
 	}
 }
