@@ -31,7 +31,7 @@ public class BannerLoad : MonoBehaviour {
     {
         try
         {
-            string url ="http://www.promo.example/app_content_v2/promotion/square_ads/promotion_v2.php?countryCode="+CountryCode+"&platform=android&unity=1&appName="+AppName+"&v=2";
+            string url =BASE_URL_TO_GET_PACKAGES + "?countryCode="+CountryCode+"&platform=android&unity=1&appName="+AppName+"&v=2";
 
             Debug.Log(url);
 

@@ -633,17 +633,17 @@ public class DiskModePlay : MonoBehaviour {
             // counting at 60 seconds.
             if (GameModel.mGameModeId == 2) {
                 if (mIsNotified) {
-                    if (mTimer < 60) {
+                    if (mTimer < mTargetTime) {
                         mTimer += Time.deltaTime;
                     }
                 }
             }
             // Mode 3 never ends here. In mode 2 the time-over image is used only when the 60
             // seconds ran out.
-            if (mLifeCounter <= 0 || (mTimer >= 60 && GameModel.mGameModeId == 2)) {
+            if (mLifeCounter <= 0 || (mTimer >= mTargetTime && GameModel.mGameModeId == 2)) {
                 if (GameModel.mGameModeId != 3) {
                     _AudioPlayer.StopSound();
-                    if (mTimer >= 60 && GameModel.mGameModeId == 2) {
+                    if (mTimer >= mTargetTime && GameModel.mGameModeId == 2) {
                         mIsTimeOver = true;
                     }
                     mIsGameOver = true;

@@ -72,7 +72,7 @@ public class ELNONOR_PromotionHandler : MonoBehaviour
 		
 		try
 		{
-			string url = "http://www.promo.example/app_content_v2/promotion/promotion.php?countryCode=" + CountryCode + "&platform=android&unity=1&appName=" + AppName + "&v=2";
+			string url = BASE_URL_TO_GET_PACKAGES + "?countryCode=" + CountryCode + "&platform=android&unity=1&appName=" + AppName + "&v=2";
             Debug.Log(url);
 			WWW www    = new WWW(url);
 			StartCoroutine(FatchPackageName(www));

@@ -208,30 +208,30 @@ public class GamePlay : MonoBehaviour
 		mTextureUnlock = Resources.Load("game/congratulation", typeof(Texture2D)) as Texture2D;
 		mRectUnlock = new Rect((Screen.width - ScaleX(mTextureUnlock.width))/2, ScaleY(50), ScaleX(mTextureUnlock.width),ScaleY(mTextureUnlock.height));
 		
-		mButtonResume = new GuiButton("Paused/1",0,0,1);
+		mButtonResume = new GuiButton("Paused/1",0,0,RESUME_ID);
 		mButtonResume.ButtonPressedEvent += new GuiButton.ButtonPressed (ButtonClicked);
 		mButtonResume.X = 0;
 		mButtonResume.Y = (Screen.height*23/100);
 		
-		mButtonNew = new GuiButton("Paused/2",0,0,2);
+		mButtonNew = new GuiButton("Paused/2",0,0,NEWGAME_ID);
 		mButtonNew.ButtonPressedEvent += new GuiButton.ButtonPressed (ButtonClicked);
 		mButtonNew.X = 0;
 		mButtonNew.Y = (Screen.height*31/100);
 		
-		mButtonRateUs = new GuiButton("Paused/3",0,0,3);
+		mButtonRateUs = new GuiButton("Paused/3",0,0,RATEUS_ID);
 		mButtonRateUs.ButtonPressedEvent += new GuiButton.ButtonPressed (ButtonClicked);
 		mButtonRateUs.X = 0;
 		mButtonRateUs.Y = (Screen.height*39/100);
 		
-		mButtonSubmit = new GuiButton("over/1",0,0,4);
+		mButtonSubmit = new GuiButton("over/1",0,0,BUTTON_ID_SUBMIT);
 		mButtonSubmit.ButtonPressedEvent += new GuiButton.ButtonPressed (ButtonClicked);
 		mButtonSubmit.X = 0;
 		mButtonSubmit.Y = (Screen.height*47/100);
 		
 		if (GameModel._isSoundEnabled) {
-			mButtonSound = new GuiButton("game/soundon",0,0,8);
+			mButtonSound = new GuiButton("game/soundon",0,0,BUTTON_ID_SOUND);
 		} else {
-			mButtonSound = new GuiButton("game/soundoff",0,0,8);
+			mButtonSound = new GuiButton("game/soundoff",0,0,BUTTON_ID_SOUND);
 		}
 		
 		mButtonSound.X = Screen.width*80/100;
@@ -567,7 +567,7 @@ public class GamePlay : MonoBehaviour
 				InitializeAddHandler._GoogleBannerTopAd.HideGoogleBanner();
 				InitializeAddHandler._GoogleBannerBottomAd.HideGoogleBanner();
 
-			if (mInstructionsCount <= 3) {
+			if (mInstructionsCount <= ALLOWED_INSTRUCTIONS) {
 				if (mConfirmNotification || GameModel.mGameModeId == 3) {
 					GUI.DrawTexture(_mAlertRectForNote,_mAlertTextureForNote);
 				}
@@ -619,7 +619,7 @@ public class GamePlay : MonoBehaviour
 	{
 		switch(aId)
 		{
-		case 1:
+		case RESUME_ID:
 			_PageIndex = PageIndex.GamePlay;
 			GameModel._GameState = GameModel.GameState.GameStatePlaying;
 			if (!(_AudioPlayer.IsAudioPlaying)) {
@@ -628,7 +628,7 @@ public class GamePlay : MonoBehaviour
 			break;
 		// Statics are reset here because they survive the reload, and the lines after LoadLevel
 		// still run within this call.
-		case 2:
+		case NEWGAME_ID:
 			mPickedWire = 0;
 			mLifeCounter = 4;
 			mTimer = 0;
@@ -644,13 +644,13 @@ public class GamePlay : MonoBehaviour
 			_AudioPlayer.PlaySound(0);
 			break;
 		
-		case 3:
+		case RATEUS_ID:
 			RateUsDropDown mRateUsDropDown =  gameObject.GetComponent<RateUsDropDown>();
 			AlertHandlerPlugin._mRateUsDialogEvent -= rateUsDialogEvent;
 			AlertHandlerPlugin._mRateUsDialogEvent += rateUsDialogEvent;
 			mRateUsDropDown.ShowRateUsDialogFromMenu();
 			break;
-		case 8:
+		case BUTTON_ID_SOUND:
 			if (GameModel._isSoundEnabled) {
 				if (_AudioPlayer.IsAudioPlaying) {
 					_AudioPlayer.StopSound();
@@ -662,7 +662,7 @@ public class GamePlay : MonoBehaviour
 				mButtonSound.ChangeButtonImage("game/soundon");
 			}
 			break;
-		case 4:
+		case BUTTON_ID_SUBMIT:
 			_PageIndex = PageIndex.Submit; 
 			SubmitScore.isSubmitScorePopupIsOpen = true;
 			break;
@@ -963,7 +963,7 @@ public class GamePlay : MonoBehaviour
 	/// </summary>
 	private IEnumerator StartTimer() {
 		float time = 0;
-		while (mInstructionsCount <= 3) {
+		while (mInstructionsCount <= ALLOWED_INSTRUCTIONS) {
 			yield return new WaitForSeconds(0.3f);
 			BlinkTopMostWire();
 
@@ -1030,10 +1030,10 @@ public class GamePlay : MonoBehaviour
 					}
 					
 					if (collider) {
-						if(mInstructionsCount <= 3) {
+						if(mInstructionsCount <= ALLOWED_INSTRUCTIONS) {
 							if (mConfirmNotification || GameModel.mGameModeId == 3) {
 								StopCoroutine(mTimerEnumerator);
-								if (mInstructionsCount == 3) {
+								if (mInstructionsCount == ALLOWED_INSTRUCTIONS) {
 									AlertHandlerPlugin.GetInstance ().showMsg ("Well done! Pick topmost pencil and enjoy.", 4);
 								}
 							}
@@ -1154,7 +1154,7 @@ public class GamePlay : MonoBehaviour
 						// Blocks further picks until Update has removed this pencil and advanced
 						// the index.
 						mIsPressed = true;
-						if(mInstructionsCount <= 3) {
+						if(mInstructionsCount <= ALLOWED_INSTRUCTIONS) {
 							if (mConfirmNotification || GameModel.mGameModeId == 3) {
 								StartCoroutine(mTimerEnumerator);
 							}
@@ -1168,7 +1168,7 @@ public class GamePlay : MonoBehaviour
 							
 							mPickedWireSounndCounter = 0;
 							if (GameModel.mGameModeId != 3) {
-								if (mInstructionsCount > 3) {
+								if (mInstructionsCount > ALLOWED_INSTRUCTIONS) {
 									mLifeCounter --;
 								}
 								if (mLifeCounter == 0) {

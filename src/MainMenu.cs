@@ -138,11 +138,10 @@ public class MainMenu : MonoBehaviour {
         mButtonCancel.ButtonPressedEvent += this.ButtonClicked;
         mButtonOk = new GuiButton("soundpopup/right", "soundpopup/rightp", 0, 0, BUTTON_SOUND_OK);
         mButtonOk.ButtonPressedEvent += this.ButtonClicked;
-        // Button offsets are percentages of the full screen, not of the popup. The OK button's 12%
-        // comes from BUTTON_SOUND_OK, so changing that id moves the button.
+        // Button offsets are percentages of the full screen, not of the popup.
         mButtonCancel.X = mRectSoundPopup.x + Screen.width * 63 / 100;
         mButtonCancel.Y = mRectSoundPopup.y + Screen.height * 23 / 100;
-        mButtonOk.X = mRectSoundPopup.x + Screen.width * BUTTON_SOUND_OK / 100;
+        mButtonOk.X = mRectSoundPopup.x + Screen.width * 12 / 100;
         mButtonOk.Y = mRectSoundPopup.y + Screen.height * 23 / 100;
         blackTexture = Resources.Load("mainMenu/blackbg") as Texture2D;
         SetRect();

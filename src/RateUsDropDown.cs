@@ -197,17 +197,16 @@ public class RateUsDropDown : MonoBehaviour {
 	{
 		switch (aButtonId)
 		{
-		// The case numbers match the BUTTON_ constants: 6 closes; 1-3 send feedback e-mail; 4-5
-		// open the store page.
-		case 6:
+		// Exit closes; smileys 1-3 send feedback e-mail; 4-5 open the store page.
+		case BUTTON_EXIT:
 			
 			AlertHandlerPlugin.SetDialogStatus (false);
 			AlertHandlerPlugin.GetInstance().generateEvent (false);
 			
 			break;
-		case 1:
-		case 2:
-		case 3:
+		case BUTTON_SMILEY_1:
+		case BUTTON_SMILEY_2:
+		case BUTTON_SMILEY_3:
 			// Any smiley marks the app as rated, so the dialog never returns after this.
 			PlayerPrefs.SetInt("RatedApp",1);
 			AlertHandlerPlugin.SetDialogStatus (false);
@@ -215,8 +214,8 @@ public class RateUsDropDown : MonoBehaviour {
 			AlertHandlerPlugin.GetInstance().sendEmail ();
 			
 			break;
-		case 4:
-		case 5:
+		case BUTTON_SMILEY_4:
+		case BUTTON_SMILEY_5:
 			PlayerPrefs.SetInt("RatedApp",1);
 			AlertHandlerPlugin.SetDialogStatus (false);
 			AlertHandlerPlugin.GetInstance().generateEvent (false);
