@@ -102,7 +102,7 @@ public class AddFullFrame : MonoBehaviour,GoogleCallBack
 				_NextAddfecthingTime = InitializeAddHandler.mAdsChangeDuration;
 				
 				GameObject tempGameObject = GameObject.FindGameObjectWithTag("AddGif");
-				_gifAnimation  = tempGameObject.GetComponent<zneGifAnimation>() as zneGifAnimation;    
+				_gifAnimation  = tempGameObject.GetComponent<zneGifAnimation>();    
 				
 				LoadTexture();
 				if (mBannerTexture == null)

@@ -120,17 +120,17 @@ public class DiskModePlay : MonoBehaviour {
         FontScore = new GUIStyle();
         // The font scales from a 480-pixel reference width. At 960 pixels wide it is 40.
         FontScore.fontSize = 20 * Screen.width / 480;
-        mTexture = (Texture2D)Resources.Load<Texture2D>("game/bg");
-        mTexturePaused = (Texture2D)Resources.Load<Texture2D>("Paused/paused");
-        mTextureBlack = (Texture2D)Resources.Load<Texture2D>("mainMenu/blackbg");
-        mTextureRed = (Texture2D)Resources.Load<Texture2D>("game/red");
-        mTextureOver = (Texture2D)Resources.Load<Texture2D>("game/over");
-        mTextureTimeOver = (Texture2D)Resources.Load<Texture2D>("game/timeover");
-        mTextureStorry = (Texture2D)Resources.Load<Texture2D>("Paused/story");
-        mTextureInfinityBar = (Texture2D)Resources.Load<Texture2D>("game/infinityBar");
-        mTextureBar = (Texture2D)Resources.Load<Texture2D>("game/bar");
-        mTextureBase = (Texture2D)Resources.Load<Texture2D>("game/base");
-        mTextureTarget = (Texture2D)Resources.Load<Texture2D>("game/helpScreen");
+        mTexture = Resources.Load<Texture2D>("game/bg");
+        mTexturePaused = Resources.Load<Texture2D>("Paused/paused");
+        mTextureBlack = Resources.Load<Texture2D>("mainMenu/blackbg");
+        mTextureRed = Resources.Load<Texture2D>("game/red");
+        mTextureOver = Resources.Load<Texture2D>("game/over");
+        mTextureTimeOver = Resources.Load<Texture2D>("game/timeover");
+        mTextureStorry = Resources.Load<Texture2D>("Paused/story");
+        mTextureInfinityBar = Resources.Load<Texture2D>("game/infinityBar");
+        mTextureBar = Resources.Load<Texture2D>("game/bar");
+        mTextureBase = Resources.Load<Texture2D>("game/base");
+        mTextureTarget = Resources.Load<Texture2D>("game/helpScreen");
 
         // The help card starts off-screen to the right and slides in from Update.
         mRectTarget = new Rect(Screen.width + ScaleX(100), (Screen.height) * 33 / 100, ScaleX(mTextureTarget.width), ScaleY(mTextureTarget.height));
@@ -144,7 +144,7 @@ public class DiskModePlay : MonoBehaviour {
         int mSoundX = Screen.height * 88 / 100;
         int mSoundY = Screen.width * 10 / 100;
         _RateUsPopup = new RateusPopup();
-        mTextureUnlock = (Texture2D)Resources.Load<Texture2D>("game/congratulation");
+        mTextureUnlock = Resources.Load<Texture2D>("game/congratulation");
 
         mRectUnlock = new Rect((Screen.width - ScaleX(mTextureUnlock.width)) / 2, ScaleY(50), ScaleX(mTextureUnlock.width), ScaleY(mTextureUnlock.height));
 

@@ -469,11 +469,11 @@ public class GameOver : MonoBehaviour
 			{
 				if (_Data[i] == '_')
 				{
-					temp += (char)(' ');
+					temp += ' ';
 				}
 				else
 				{
-					temp += (char)(_Data[i]);
+					temp += _Data[i];
 				}
 				i++;
 			}
@@ -490,11 +490,11 @@ public class GameOver : MonoBehaviour
 			{
 				if (_Data[i] == '_')
 				{
-					temp += (char)(' ');
+					temp += ' ';
 				}
 				else
 				{
-					temp += (char)(_Data[i]);
+					temp += _Data[i];
 				}
 				i++;
 			}
@@ -509,7 +509,7 @@ public class GameOver : MonoBehaviour
 			}
 			else if ((!isNameStart)&&(!isCounstart) && _Data[i] != SPECIALCHAR && _Data[i] != '<' && CharAt(_Data, i + 1) != 'b' && CharAt(_Data, i + 2) != 'r' && CharAt(_Data, i + 3) != '/' && CharAt(_Data, i + 4) != '>')
 			{
-				temp += (char)_Data[i];
+				temp += _Data[i];
 
 				i++;
 			}

@@ -1310,8 +1310,8 @@ public class GamePlay : MonoBehaviour
 	/// This works out to x times Screen.width/480. A width of 720 turns 100 into 150.
 	/// </summary>
 	private float ScaleX(float x) {
-		float fActual = (float)(((float)Screen.width - (float)480) / 480) * 100;
-		float extra = (float) (x * fActual) / 100;
+		float fActual = (Screen.width - 480f) / 480 * 100;
+		float extra = x * fActual / 100;
 		
 		return x + extra;
 	}
@@ -1320,8 +1320,8 @@ public class GamePlay : MonoBehaviour
 	/// Same scaling against an 800-pixel-high base.
 	/// </summary>
 	private float ScaleY(float y) {
-		float fActual = (float)(((float)Screen.height - (float)800) / 800) * 100;
-		float extra = (float) (y * fActual) / 100;
+		float fActual = (Screen.height - 800f) / 800 * 100;
+		float extra = y * fActual / 100;
 		return y + extra;
 	}
 		

@@ -29,7 +29,7 @@ public class GuiButton {
         this._ButtonPressed = Pressed;
         ButtonId = buttonId;
 
-        _RectButton = new Rect(0, 0, ScaleX((float)_ButtonNormal.width), ScaleY((float)_ButtonNormal.height));
+        _RectButton = new Rect(0, 0, ScaleX(_ButtonNormal.width), ScaleY(_ButtonNormal.height));
 
  }
     /**
@@ -43,11 +43,11 @@ public class GuiButton {
 
         if (_ButtonNormal.width == _ButtonNormal.height)
         {
-            _RectButton = new Rect(ScaleX(x), ScaleY(y), ScaleX((float)_ButtonNormal.width), ScaleX((float)_ButtonNormal.width));
+            _RectButton = new Rect(ScaleX(x), ScaleY(y), ScaleX(_ButtonNormal.width), ScaleX(_ButtonNormal.width));
         }
         else
         {
-            _RectButton = new Rect(ScaleX(x), ScaleY(y), ScaleX((float)_ButtonNormal.width), ScaleY((float)_ButtonNormal.height));
+            _RectButton = new Rect(ScaleX(x), ScaleY(y), ScaleX(_ButtonNormal.width), ScaleY(_ButtonNormal.height));
         }
     }
     /**
@@ -63,11 +63,11 @@ public class GuiButton {
 
         if (_ButtonNormal.width == _ButtonNormal.height)
         {
-            _RectButton = new Rect(ScaleX(x), ScaleY(y), ScaleX((float)_ButtonNormal.width), ScaleX((float)_ButtonNormal.width));
+            _RectButton = new Rect(ScaleX(x), ScaleY(y), ScaleX(_ButtonNormal.width), ScaleX(_ButtonNormal.width));
         }
         else
         {
-            _RectButton = new Rect(ScaleX(x), ScaleY(y), ScaleX((float)_ButtonNormal.width), ScaleY((float)_ButtonNormal.height));
+            _RectButton = new Rect(ScaleX(x), ScaleY(y), ScaleX(_ButtonNormal.width), ScaleY(_ButtonNormal.height));
         }
 
         try
@@ -110,11 +110,11 @@ public class GuiButton {
 
         if (_ButtonNormal.width == _ButtonNormal.height)
         {
-            _RectButton = new Rect(ScaleX(x), ScaleY(y), ScaleX((float)_ButtonNormal.width), ScaleX((float)_ButtonNormal.width));
+            _RectButton = new Rect(ScaleX(x), ScaleY(y), ScaleX(_ButtonNormal.width), ScaleX(_ButtonNormal.width));
         }
         else
         {
-            _RectButton = new Rect(ScaleX(x), ScaleY(y), ScaleX((float)_ButtonNormal.width), ScaleY((float)_ButtonNormal.height));
+            _RectButton = new Rect(ScaleX(x), ScaleY(y), ScaleX(_ButtonNormal.width), ScaleY(_ButtonNormal.height));
         }
 
         try
@@ -127,7 +127,7 @@ public class GuiButton {
     public GuiButton(Texture2D normal, float x, float y, int buttonId) {
         this._ButtonNormal = normal;
         ButtonId = buttonId;
-        _RectButton = new Rect(ScaleX(x), ScaleY(y), ScaleX((float)_ButtonNormal.width), ScaleY((float)_ButtonNormal.height));
+        _RectButton = new Rect(ScaleX(x), ScaleY(y), ScaleX(_ButtonNormal.width), ScaleY(_ButtonNormal.height));
     }
     /**
      * 

@@ -73,8 +73,8 @@ public class MainMenu : MonoBehaviour {
 
         // Screen size is run through ScaleX/ScaleY, so these hold scaled values, not raw pixels;
         // SetRect copies them into locals that are never used.
-        _ScreenWidth =  ScaleX((float)Screen.width);
-        _ScreenHeight = ScaleY((float)Screen.height);
+        _ScreenWidth =  ScaleX(Screen.width);
+        _ScreenHeight = ScaleY(Screen.height);
         _RateUsPopup = new RateusPopup();
 		 // "usages" starts at 1 on first run, so the buy button first appears on the fourth launch
 		 // (stored 1, 2, 3, then 4 passes the check). It must be created before LoadButton, which
@@ -366,7 +366,7 @@ public class MainMenu : MonoBehaviour {
                         // height, then resets to ScaleY(600) below 50%, which loops the animation.
                         if (mRectHand.y > Screen.height * 48 / 100)
                         {
-                            mRectHand.y -= (float)Screen.width * 0.5f / 100;
+                            mRectHand.y -= Screen.width * 0.5f / 100;
                         }
                         if (mRectHand.y < Screen.height * 50 / 100)
                         {

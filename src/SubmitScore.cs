@@ -59,23 +59,23 @@ public class SubmitScore : MonoBehaviour
 		_ScreenWidth = Screen.width;
 		_ScreenHeight = Screen.height;
 		LoadTexture ();
-		_TextureFlag = (Texture2D)_TextureFlagThumb;
+		_TextureFlag = _TextureFlagThumb;
 		FontScore = new GUIStyle ();
 		FontScore.fontSize = 25 * _ScreenWidth / 480;
 
 		FontLabel = new GUIStyle ();
 		FontLabel.fontSize = 21 * _ScreenWidth / 480;
 		float width, height;
-		width = ScaleX (((Texture)_TexturePopup).width);
-		height = ScaleY (((Texture)_TexturePopup).height);
+		width = ScaleX (_TexturePopup.width);
+		height = ScaleY (_TexturePopup.height);
 		_RectPopup = new Rect (
 			(_ScreenWidth - (width)) / 2,
 			(_ScreenHeight - (height)) / 2, 
 			width, 
 			height);
 
-		width = ScaleX (((Texture)_TextureAlertPopup).width);
-		height = ScaleY (((Texture)_TextureAlertPopup).height);
+		width = ScaleX (_TextureAlertPopup.width);
+		height = ScaleY (_TextureAlertPopup.height);
 		_RectAlertPopup = new Rect (
 			(_ScreenWidth - (width)) / 2,
 			(_ScreenHeight - (height)) / 2, 
