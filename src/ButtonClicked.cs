@@ -222,10 +222,6 @@ public class ButtonClicked : MonoBehaviour
 			// DisableLockButton call is skipped.
 			if (Input.touchCount > 0) {
 				if (Input.GetTouch (0).phase == TouchPhase.Began) {
-					Touch touch = Input.GetTouch (0);	
-					Vector2 tapPos2d = touch.position;
-					float xAxis = tapPos2d.x;
-					float yAxis = Screen.height - ScaleY (tapPos2d.y);
 					if (mIsNotified == true) {
 						mConfirmNotification = true;
 						return;

@@ -94,7 +94,6 @@ public class CheckUnlockVisibility : MonoBehaviour {
                     string[] delimiterStrings = { "_" };
                     string[] _text = mTempPackage[i].Split(delimiterStrings, StringSplitOptions.RemoveEmptyEntries);
 
-                    int _length = _text.Length;
                     mFilterPackage = _text[0].Trim();
                 }
                 else

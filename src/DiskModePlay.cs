@@ -141,8 +141,6 @@ public class DiskModePlay : MonoBehaviour {
         mRect = new Rect(0, 0, Screen.width, Screen.height);
         mRectStorry = new Rect((Screen.width-ScaleX( mTextureStorry.width))/2, Screen.height * 55 / 100, ScaleX(mTextureStorry.width), ScaleY(mTextureStorry.height));
         mRectBase = new Rect((Screen.width) * 80 / 100, (Screen.height) * 95 / 100, ScaleX(mTextureBase.width), ScaleY(mTextureBase.height));
-        int mSoundX = Screen.height * 88 / 100;
-        int mSoundY = Screen.width * 10 / 100;
         _RateUsPopup = new RateusPopup();
         mTextureUnlock = Resources.Load<Texture2D>("game/congratulation");
 
@@ -317,7 +315,7 @@ public class DiskModePlay : MonoBehaviour {
                     // Before the help overlay is dismissed, any tap on the screen only confirms it
                     // and never reaches the disks.
                     if (!mIsNotified) {
-                        if (new Rect(mRect).Contains(new Vector2(_TouchX, _TouchY))) {
+                        if (mRect.Contains(new Vector2(_TouchX, _TouchY))) {
                             mConfirmNotification = true;
                         }
                     } else {

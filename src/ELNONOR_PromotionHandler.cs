@@ -101,7 +101,6 @@ public class ELNONOR_PromotionHandler : MonoBehaviour
 		if(mPackageList[mTextureId].Contains("_"))
 		{
 			string[] m_return = mPackageList[mTextureId].Split(new string[] { "_" }, StringSplitOptions.RemoveEmptyEntries);
-			int haha = m_return.Length;
 			String storeUrl = m_return[1].Trim();
 			if(IsStoreUrl(storeUrl))
 			{
@@ -138,7 +137,6 @@ public class ELNONOR_PromotionHandler : MonoBehaviour
 			if(mPackageList[mTextureId].Contains("_"))
 			{
 				string[] m_return = mPackageList[mTextureId].Split(new string[] { "_" }, StringSplitOptions.RemoveEmptyEntries);
-                int haha = m_return.Length;
 				String package = m_return[0].Trim();
 				string Address = BASE_URL_TO_GET_IMAGE + package + ".jpg";
 				URL = Address;
@@ -171,7 +169,6 @@ public class ELNONOR_PromotionHandler : MonoBehaviour
 			if(mPackageList[mTextureId].Contains("_"))
 			{
 				string[] m_return = mPackageList[mTextureId].Split(new string[] { "_" }, StringSplitOptions.RemoveEmptyEntries);
-                int haha = m_return.Length;
 				String package = m_return[0].Trim();
 				string Address = BASE_URL_TO_GET_IMAGE + package + ".jpg";
 				URL = Address;
@@ -245,7 +242,6 @@ public class ELNONOR_PromotionHandler : MonoBehaviour
 			if(mPackageList[0].Contains("_"))
 			{
 				string[] m_parts = mPackageList[0].Split(new string[] { "_" }, StringSplitOptions.RemoveEmptyEntries);
-                int haha = m_parts.Length;
 				String package = m_parts[0].Trim();
 				string Address = BASE_URL_TO_GET_IMAGE + package + ".jpg";
 				URL = Address;

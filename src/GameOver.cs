@@ -388,7 +388,7 @@ public class GameOver : MonoBehaviour
 		// Time.time is appended as a changing query value on each request.
 		string url = _FlagPageUrl + RemoveSpace(_GlobalCountry)+"&count="+ Time.time ;
 		WWW www = new WWW(url.Trim());
-		Coroutine _CorWaitForRequestLink = StartCoroutine(WaitForRequestFlagLink(www));
+		StartCoroutine(WaitForRequestFlagLink(www));
 		
 	}
 	private String RemoveSpace(String str)
@@ -452,9 +452,6 @@ public class GameOver : MonoBehaviour
 		}
 		Debug.Log("Score Screen" + str);
 		char[] _Data = str.ToCharArray();
-		int pos = 0;
-		int lastIndex = 0;
-		int dataLength = 0;
 		string temp = string.Empty;
 
 		bool isNameStart = true;

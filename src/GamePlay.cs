@@ -203,8 +203,6 @@ public class GamePlay : MonoBehaviour
 		
 		mRectStorry = new Rect((Screen.width-ScaleX(mTextureStorry.width))/2, Screen.height*54/100,ScaleX(mTextureStorry.width), ScaleY(mTextureStorry.height));
 		
-		int Y = Screen.height * 88 / 100;
-		int X = ((Screen.width * 10) / 100);
 		mTextureUnlock = Resources.Load("game/congratulation", typeof(Texture2D)) as Texture2D;
 		mRectUnlock = new Rect((Screen.width - ScaleX(mTextureUnlock.width))/2, ScaleY(50), ScaleX(mTextureUnlock.width),ScaleY(mTextureUnlock.height));
 		
@@ -439,7 +437,6 @@ public class GamePlay : MonoBehaviour
 				PlayerPrefs.SetInt("TargetTime"+GameModel.mWireTypeMode+""+GameModel.mGameModeId,mTargetTime);
 			}
 		}else if (GameModel.mGameModeId == 4) {
-			int[] mTimeData = new int[]{30,60,120};
 			int mState = PlayerPrefs.GetInt("GameState"+GameModel.mWireTypeMode+""+GameModel.mGameModeId,0);
 			if (mState == 0) {
 				mTargetTime = 30;
@@ -669,8 +666,6 @@ public class GamePlay : MonoBehaviour
 		}
 	}
 	IEnumerator fadeOut() {
-		int colorStart, colorEnd;
-		float duration = 3.0f;
 		yield return new WaitForSeconds (0.3f);
 		mTopWire.SetActive (false);
 		mFadeEnumerator = null;
@@ -962,7 +957,6 @@ public class GamePlay : MonoBehaviour
 	/// starting over.
 	/// </summary>
 	private IEnumerator StartTimer() {
-		float time = 0;
 		while (mInstructionsCount <= ALLOWED_INSTRUCTIONS) {
 			yield return new WaitForSeconds(0.3f);
 			BlinkTopMostWire();
@@ -997,11 +991,6 @@ public class GamePlay : MonoBehaviour
 		{
 			if (Input.GetTouch(0).phase == TouchPhase.Began)
 			{
-				Touch touch = Input.GetTouch(0);
-				
-				Vector2 pos = touch.position;
-				float x = pos.x;
-				float y = Screen.height - ScaleY(pos.y);
 				if (!mIsNotified) {
 					mConfirmNotification = true;
 				} else {
@@ -1009,10 +998,6 @@ public class GamePlay : MonoBehaviour
 
 					Vector3 touchPosition = Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position);
 					Vector2 vector2 = new Vector2(touchPosition.x, touchPosition.y);
-					
-					int LAYER_NAME = 0;
-					LAYER_NAME = 1 << LAYER_NAME;
-					int mask = LAYER_NAME;
 					
 					Collider2D[] colliders = Physics2D.OverlapPointAll(vector2);
 					
@@ -1022,7 +1007,6 @@ public class GamePlay : MonoBehaviour
 					for (int i =0; i<colliders.Length; i++) {
 						collider = colliders[i];
 						if (collider.transform.gameObject.name.Contains ("obj" + mTopWireIndex)) {
-							i = 50000;
 							break;
 						}
 						

@@ -426,7 +426,6 @@ public class SubmitScore : MonoBehaviour
 		// check for errors
 		if (www.error == null) {
 			www.LoadImageIntoTexture (_TextureFlag);
-			string str = www.text;
 			print ("WWW Ok!: " + www.text);
 		} else {
 			print ("WWW Error: " + www.error);
