@@ -4,7 +4,7 @@ using System;
 
 
 /**
- * Class name: DiskModePlayScreen
+ * Class name: DiskModePlay
  * This class displays the disks layer by layer over the background image.
  * The user needs to select the disks of the current layer; selecting a disk
  * of a wrong layer burns it and costs one life.
