@@ -157,10 +157,8 @@ public class GamePlay : MonoBehaviour
 
 		if (mPromoSelectedIndex > 2) {
 			mPromoSelectedIndex = 0;
-			PlayerPrefs.SetInt ("PromoIndex", mPromoSelectedIndex + 1);
-		} else {
-			PlayerPrefs.SetInt ("PromoIndex", mPromoSelectedIndex + 1);
 		}
+		PlayerPrefs.SetInt ("PromoIndex", mPromoSelectedIndex + 1);
 		mTextureStorry  = Resources.Load("Paused/"+mPromoArray[mPromoSelectedIndex] ,typeof(Texture2D)) as Texture2D;
 
 		
@@ -245,10 +243,8 @@ public class GamePlay : MonoBehaviour
 		selectedLevel = PlayerPrefs.GetInt ("level", 1);
 		if (selectedLevel > 9) {
 			selectedLevel = 1;
-			PlayerPrefs.SetInt ("level", selectedLevel + 1);
-		} else {
-			PlayerPrefs.SetInt ("level", selectedLevel + 1);
 		}
+		PlayerPrefs.SetInt ("level", selectedLevel + 1);
 		for (int i = 1; i <=9; i++) {
 			if (selectedLevel == i) {
 				GameObject.FindGameObjectWithTag ("WirePattern" + i).SetActive (true);
