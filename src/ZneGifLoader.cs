@@ -269,13 +269,11 @@ public class ZneGifLoader : MonoBehaviour
                                 mSecondFrameDuration = mAdsDetailsArray[mSelectedIndex].mFrame2Duration;
 
 								mIsTexuterLoaded = 0;				
-								_mIsTextureLoaded = false;
-						} else {
-								_mIsTextureLoaded = false;
 						}
 				} catch {
-						_mIsTextureLoaded = false;
 				}
+				// Loaded, failed or thrown: the arrows and the spinner are released.
+				_mIsTextureLoaded = false;
 		
 				StopCoroutine ("DownloadStaticTexture");	
 		}	
